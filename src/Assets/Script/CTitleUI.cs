@@ -435,7 +435,7 @@ public class CTitleUI : MonoBehaviour {
     public void OnLogInBtn()
     {
         Debug.Log("On Log-In Btn");
-        if(CGameCenter.isOnline())
+        if(!CGameCenter.isOnline())
         {
             SA_Singleton< GooglePlayConnection >.instance.connect();
         }

@@ -689,6 +689,11 @@ public class CGameUI : MonoBehaviour
 		}		
 	}
 
+	void gameover()
+	{
+		CGameMode.instance.GameOver();
+	}
+
 	void ActiveNextBtn()
 	{
 		NextBtn.SetActive(true);
@@ -958,7 +963,7 @@ public class CGameUI : MonoBehaviour
 
 		GameObject newWindow;
 
-		if (CCommon.language == CCommon.enumLang.Kor)
+		if (CCommon.language == enumLanguage.korean)
 		{
 			newWindow = (GameObject)Instantiate(Resources.Load("UI/Prefabs/HelpUI_Ko"));
 		} else {
