@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class CBGManager : Singleton<CBGManager>
+{
+	GameObject bg;
+	
+	public static CBGManager instance
+	{
+		get { return Instance; }
+	}
+	
+	public void SetBG( string path )
+	{
+		if( bg != null )
+			Destroy( bg );
+		
+		Object res = Resources.Load( path );
+		bg = res != null ? (GameObject)Instantiate( res ) : null;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CContainerUtil
+{
+	public static GameObject[] FindGameObjectsWithTag( string tag )
+	{
+		return GameObject.FindGameObjectsWithTag( tag );
+	}
+}

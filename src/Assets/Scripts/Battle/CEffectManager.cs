@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class CEffectManager : Singleton<CEffectManager>
+{
+	public static CEffectManager instance
+	{
+		get { return Instance; }
+	}
+	
+	// effect prefabs are Resources "effect/eftPrefab_<name>", shown for time seconds
+	public void CreateEffect( enumEffect effect, Vector3 pos, Vector3 scale, float time, Transform parent = null )
+	{
+		Object res = Resources.Load( "effect/eftPrefab_" + effect );
+		if( res == null )
+			return;
+		
+		GameObject obj = (GameObject)Instantiate( res, pos, Quaternion.identity );
+		obj.transform.localScale = scale;
+		if( parent != null )
+			obj.transform.parent = parent;
+		
+		Destroy( obj, time );
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+// a hit point bar: its first child is the bar, scaled along x by the rate left
+public class CGaugeBase : MonoBehaviour
+{
+	public void UpdateGauge( float rate )
+	{
+		if( transform.childCount == 0 )
+			return;
+		
+		Transform bar = transform.GetChild( 0 );
+		Vector3 scale = bar.localScale;
+		scale.x = Mathf.Clamp01( rate );
+		bar.localScale = scale;
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class CSoundManager : Singleton<CSoundManager>
+{
+	public static CSoundManager instance
+	{
+		get { return Instance; }
+	}
+	
+	// sound prefabs are Resources "Sound/sfxPrefab_<name>", kept for time seconds
+	public void Create( enumSound sound, Vector3 pos, float time )
+	{
+		Object res = Resources.Load( "Sound/sfxPrefab_" + sound );
+		if( res == null )
+			return;
+		
+		Destroy( Instantiate( res, pos, Quaternion.identity ), time );
+	}
+}

@@ -1,0 +1,6 @@
+public class CGameCenterScore
+{
+	public string playerId;
+	public long score;
+	public int rank;
+}
