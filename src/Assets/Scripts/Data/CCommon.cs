@@ -129,13 +129,6 @@ public static class CCommon
 
 	public static void IncDailyQuest(int idx)
 	{
-		int today = System.Convert.ToInt32(System.DateTime.Now.ToString("yyyyMMdd"));
-		if (dailyQuestDate != today)
-		{
-			dailyQuestDate = today;
-			for (int i = 0; i < dailyQuestCur.Length; i++) dailyQuestCur[i] = 0;
-		}
-
 		if (dailyQuestCur[idx] >= 0 && dailyQuestCur[idx] < dailyQuestMax[idx])
 			dailyQuestCur[idx]++;
 	}
