@@ -1,0 +1,10 @@
+using Xunit;
+public class SmokeTests
+{
+	[Fact]
+	public void BootShowsWarning()
+	{
+		TestGame.Boot();
+		Assert.Contains("WarningUI(Clone)", TestGame.Do("show"));
+	}
+}
