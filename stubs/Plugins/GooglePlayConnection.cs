@@ -41,7 +41,7 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 		Debug.Log("Google Play: score " + score + " to " + leaderboardId);
 	}
 
-	// best score of each player, highest first, rank 1..count; weekly: submitted in the last 7 days.
+	// best score of each player, highest first, rank 1..count; weekly: submitted in the last 7 days; answered on the next frame.
 	// Only the local player exists, so the friends (social) list and the global one are the same.
 	public void LoadScores(string leaderboardId, int count, bool weekly, bool social, Action<GooglePlayScore[]> onLoaded)
 	{
@@ -65,7 +65,20 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 			list.RemoveRange(count, list.Count - count);
 		for (int i = 0; i < list.Count; i++)
 			list[i].rank = i + 1;
-		onLoaded(list.ToArray());
+		GooglePlayScore[] scores = list.ToArray();
+		new GameObject("GooglePlayScores").AddComponent<Answer>().answer = () => onLoaded(scores);
+	}
+
+	// the service answers on a later frame, never inside the call
+	class Answer : MonoBehaviour
+	{
+		public Action answer;
+
+		void Update()
+		{
+			Destroy(gameObject);
+			answer();
+		}
 	}
 
 	public string GetPlayerName(string id)
