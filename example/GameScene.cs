@@ -20,7 +20,7 @@ public static class GameScene
 	const string Bottom = "BottomUI/Anchor_bottomLeft/Panel/Toggle_";
 	const string Mission = "DailyQuest/popPanel/popWnd/MissionItem_";
 	const string Quest = "DailyQuest:CDailyQuest; DailyQuest/dailyQuestBtn:UIButton; DailyQuest/popPanel/popWnd:TweenPosition; DailyQuest/BackBtnPanel:UIButton;" +
-		Mission + "*0-5:UIButton,CDailyQuestItem; " + Mission + "0:CDailyQuestItem(rewardType=gem rewardValue=3); " + Mission + "1:CDailyQuestItem(rewardType=gem rewardValue=5);" +
+		Mission + "*0-5:CDailyQuestItem; " + Mission + "0:CDailyQuestItem(rewardType=gem rewardValue=3); " + Mission + "1:CDailyQuestItem(rewardType=gem rewardValue=5);" +
 		Mission + "2:CDailyQuestItem(rewardType=gold rewardValue=5000); " + Mission + "3:CDailyQuestItem(rewardType=gold rewardValue=5000);" +
 		Mission + "4:CDailyQuestItem(rewardType=gold rewardValue=10000); " + Mission + "5:CDailyQuestItem(rewardType=gem rewardValue=2)";
 

@@ -7,11 +7,15 @@ using Xunit;
 
 public static class TestGame
 {
-	// a new scene on an empty save, booted to the warning screen
+	// a new launch on an empty save, booted to the warning screen; the game's flags that an earlier test may leave
+	// set are as a new process has them
 	public static void Boot()
 	{
 		UnityHost.NewScene();
 		PlayerPrefs.DeleteAll();
+		CCommon.isActiveShopPop = CCommon.isActiveHelpPop = CCommon.isActiveDailyQuestPop = CCommon.isActiveDCEventPop = false;
+		CCommon.isDoubleSpeed = CCommon.isPaused = false;
+		CCommon.frozenTimeForMonsterCreate = 0;
 		UnityEngine.Random.InitState(1);
 		GameHost.Boot();
 	}
