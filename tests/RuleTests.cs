@@ -103,6 +103,16 @@ public class RuleTests : IDisposable
 	}
 
 	[Fact]
+	public void ChallengeEndsAt180Seconds()
+	{
+		ToTitle();
+		Play(1, "OnDifficultyChallengeBtn");
+		CCommon.gameTime = 179.5f;	// the challenge's time limit nearly spent
+		Assert.DoesNotContain("ResultUI(Clone)", TestGame.Do("wait 0.2", "show"));
+		Assert.Contains("ResultUI(Clone)/defeat", TestGame.Do("wait 4", "show"));
+	}
+
+	[Fact]
 	public void ArtifactValueAndPriceDiscount()
 	{
 		ToTitle();
@@ -317,7 +327,7 @@ public class RuleTests : IDisposable
 		TestGame.Do("wait 0.6");
 		Assert.Equal(51, monsters().Last().level);
 		// kill every monster as it comes (the killed ones are counted) until 200 came out of the gate
-		while (CCommon.ar_killMonster + CCommon.curMonsterCnt < 200)
+		for (int frames = 0; CCommon.ar_killMonster + CCommon.curMonsterCnt < 200 && frames < 1000; frames++)
 		{
 			Assert.DoesNotContain(monsters(), m => m.name.StartsWith("boss_"));
 			foreach (CMonster m in monsters())
