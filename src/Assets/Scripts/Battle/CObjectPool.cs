@@ -20,14 +20,8 @@ public class CObjectPool : Singleton<CObjectPool>
 			pool[prefab] = list;
 		}
 		
-		GameObject obj = null;
-		for( int i=list.Count-1; i>=0; i-- )
-		{
-			if( list[i] == null )
-				list.RemoveAt( i );
-			else if( !list[i].activeSelf )
-				obj = list[i];
-		}
+		list.RemoveAll( o => o == null );
+		GameObject obj = list.Find( o => !o.activeSelf );
 		
 		if( obj == null )
 		{

@@ -14,7 +14,7 @@ public class CTower : MonoBehaviour
 	protected decimal maxHp;
 	protected decimal damage;
 	
-	protected virtual void Start () 
+	protected virtual void Start ()
 	{
 		if( transform.childCount > 0 )
 			gauge = transform.GetChild( 0 ).gameObject.GetComponent<CGaugeBase>();
@@ -24,7 +24,7 @@ public class CTower : MonoBehaviour
 		hp = maxHp;
 	}
 	
-	protected virtual void Update () 
+	protected virtual void Update ()
 	{
 		if( fireDelay > 0f )
 		{
@@ -79,21 +79,25 @@ public class CTower : MonoBehaviour
 			gauge.UpdateGauge( (float)(hp/maxHp) );
 	}
 	
+	// a bullet hurts half; a cannon blast hands the same data to every target, so it is given back unchanged
 	protected void SetDamageByBullet( CDamageData damageData )
 	{
-		damageData.damage /= new decimal(20)/new decimal(10);
+		decimal full = damageData.damage;
+		damageData.damage = full / new decimal(2);
 		SetDamage( damageData );
+		damageData.damage = full;
 	}
 	
-	// hp and damage by the monster level; a player tower's grow with the bow tower upgrade
+	// hp by the monster level; a monster tower hits harder with it, a player tower with the bow tower upgrade
 	protected void Recalc()
 	{
-		decimal up = new decimal(1);
-		if( direction > 0f )
-			up += (decimal)CCommon.upgrade[(int)enumUpgrade.bowTower].level / new decimal(10);
+		decimal newMaxHp = new decimal(80) + new decimal(80) * ( new decimal(20) * CCommon.curStageData.monsterLevel );
 		
-		decimal newMaxHp = ( new decimal(80) + new decimal(80) * ( new decimal(20) * CCommon.curStageData.monsterLevel ) ) * up;
-		damage = ( new decimal(10) + new decimal(5) * CCommon.curStageData.monsterLevel ) * up;
+		// a player tower hits as the bow tower upgrade shows it (CGameUI.UpdateUI)
+		if( direction > 0f )
+			damage = new decimal(5) + new decimal(5) * ( (decimal)CCommon.upgrade[(int)enumUpgrade.bowTower].level * new decimal(10) );
+		else
+			damage = new decimal(10) + new decimal(5) * CCommon.curStageData.monsterLevel;
 		
 		if( maxHp > new decimal(0) )
 			hp *= newMaxHp / maxHp;

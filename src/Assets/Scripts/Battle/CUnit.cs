@@ -28,7 +28,7 @@ public class CUnit : MonoBehaviour
 	float slowTime;
 	float curseTime;
 	
-	protected virtual void Start () 
+	protected virtual void Start ()
 	{
 		position = transform.position;
 		

@@ -105,7 +105,6 @@ public static class CCommon
 		for (int i = 0; i < popupDC.Length; i++) popupDC[i] = 0;
 		playCnt = 0;
 		lastShareTicketTime = 0;
-		isViewIntro = 0;
 
 		difficulty = enumDifficulty.easy;
 		isDungeonMode = false;
@@ -238,7 +237,6 @@ public static class CCommon
 		for (int i = 0; i < popupDC.Length; i++) popupDC[i] = PlayerPrefs.GetInt("popupDC" + i, popupDC[i]);
 		playCnt = PlayerPrefs.GetInt("playCnt", playCnt);
 		long.TryParse(PlayerPrefs.GetString("sharetime", "0"), out lastShareTicketTime);
-		isViewIntro = PlayerPrefs.GetInt("isViewIntro", isViewIntro);
 
 		Calc();
 		curMeat = maxMeat;
