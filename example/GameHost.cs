@@ -36,14 +36,14 @@ public static class GameHost
 			case "":
 				return "";
 			case "wait":
-				if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+				if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || !float.IsFinite(seconds))
 					return "error: wait SECONDS";
 				UnityHost.Run(seconds);
 				return "";
 			case "tap":
 				return Tap(rest);
 			case "key":
-				if (!Enum.TryParse(rest, true, out key))
+				if (!Parse(rest, out key))
 					return "error: no key " + rest;
 				Input.PressKey(key);
 				UnityHost.Step(Frame);
@@ -55,7 +55,7 @@ public static class GameHost
 				Boot();
 				return "";
 			case "answer":
-				if (!Enum.TryParse(rest, true, out answer))
+				if (!Parse(rest, out answer))
 					return "error: answer YES|NO";
 				if (!AndroidDialog.AnswerOpen(answer))
 					return "error: no dialog is open";
@@ -63,6 +63,12 @@ public static class GameHost
 				return "";
 		}
 		return cmd.StartsWith("#") ? "" : "error: unknown command " + cmd;
+	}
+
+	// a named value of that enum (not a number that names none)
+	static bool Parse<T>(string s, out T value) where T : struct, Enum
+	{
+		return Enum.TryParse(s, true, out value) && Enum.IsDefined(value);
 	}
 
 	// What a wired NGUI button does: the touched object is hovered, the method goes to the nearest object
@@ -81,13 +87,13 @@ public static class GameHost
 			UIButton button = go.GetComponent<UIButton>();
 			if (button != null && !button.isEnabled)
 				return "error: " + path + " is disabled";
-			UIToggle toggle = go.GetComponent<UIToggle>();
-			if (toggle != null)
-				toggle.value = toggle.group != 0 || !toggle.value;
 			for (Transform t = go.transform; t != null; t = t.parent)
 			{
 				if (!Receives(t.gameObject, method))
 					continue;
+				UIToggle toggle = go.GetComponent<UIToggle>();
+				if (toggle != null)
+					toggle.value = toggle.group != 0 || !toggle.value;
 				UICamera.hoveredObject = go;
 				if (n == 2)
 					t.gameObject.SendMessage(method, Arg(w[w.Count - 1]));
@@ -101,19 +107,26 @@ public static class GameHost
 		return "error: no active object at " + rest;
 	}
 
+	// an int, a float, a bool or else the word
 	static object Arg(string s)
 	{
 		int i;
+		float f;
 		bool b;
-		return int.TryParse(s, out i) ? i : bool.TryParse(s, out b) ? (object)b : s;
+		if (int.TryParse(s, out i))
+			return i;
+		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f) && float.IsFinite(f))
+			return f;
+		return bool.TryParse(s, out b) ? (object)b : s;
 	}
 
+	// a button is wired to a method of a script (the game's, NGUI's or a plugin's), not to one of the engine's own
 	static bool Receives(GameObject go, string method)
 	{
 		Type[] types;
 		if (!receivers.TryGetValue(method, out types))
 			receivers[method] = types = typeof(CModeControl).Assembly.GetTypes().Concat(typeof(MonoBehaviour).Assembly.GetTypes())
-				.Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && t.Namespace != "UnityEngine" && t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 				.Any(m => m.Name == method && m.GetParameters().Length <= 1)).ToArray();
 		return types.Any(t => go.GetComponent(t) != null);
 	}
@@ -126,7 +139,9 @@ public static class GameHost
 		{
 			Match m = Regex.Match(part, @"^(.*?)(?:\[(\d+)\])?$");
 			string name = m.Groups[1].Value;
-			int k = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0;
+			int k = 0;
+			if (m.Groups[2].Success && !int.TryParse(m.Groups[2].Value, out k))
+				return null;
 			if (t == null)
 			{
 				GameObject r = GameObject.Find(name);

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellHeight = 100f;
+	const float cellHeight = 100f;
 
 	public void Reposition()
 	{

@@ -14,14 +14,13 @@ public class AndroidDialog
 {
 	public static List<AndroidDialog> openDialogs = new List<AndroidDialog>();
 
-	public string title, message;
+	public string title;
 	Dictionary<string, Action<CEvent>> listeners = new Dictionary<string, Action<CEvent>>();
 
 	public static AndroidDialog Create(string title, string message)
 	{
 		AndroidDialog d = new AndroidDialog();
 		d.title = title;
-		d.message = message;
 		openDialogs.Add(d);
 		Debug.Log("AndroidDialog: " + title + " / " + message);
 		return d;

@@ -14,7 +14,7 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 {
 	public bool isConnected;
 	public string playerId = "local_player";
-	public string playerName = "Player";
+	const string playerName = "Player";
 
 	// every score submitted: leaderboard, player, score, time
 	List<Tuple<string, string, long, DateTime>> submitted = new List<Tuple<string, string, long, DateTime>>();

@@ -5,7 +5,6 @@ using UnityEngine;
 public class WebViewObject : MonoBehaviour
 {
 	public string url;
-	public bool visible;
 	Action<string> callback;
 
 	public void Init(Action<string> cb)
@@ -31,7 +30,6 @@ public class WebViewObject : MonoBehaviour
 
 	public void SetVisibility(bool v)
 	{
-		visible = v;
 		Debug.Log("WebView: visible " + v);
 	}
 

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		static Camera mainCache;
-		internal float orthographicSize = 5;
 
 		// The first active camera tagged "MainCamera".
 		public static Camera main
@@ -26,10 +25,10 @@ namespace UnityEngine
 			mainCache = null;
 		}
 
-		// Orthographic: the screen's middle is the camera's position, its height 2 × orthographicSize.
+		// Orthographic: the screen's middle is the camera's position, its height 10 world units.
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
-			float unit = 2 * orthographicSize / Screen.height;
+			float unit = 10f / Screen.height;
 			Vector3 p = transform.position;
 			return new Vector3(p.x + (position.x - Screen.width / 2f) * unit, p.y + (position.y - Screen.height / 2f) * unit, p.z + position.z);
 		}

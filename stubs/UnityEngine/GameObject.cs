@@ -81,17 +81,7 @@ namespace UnityEngine
 			return (T)(object)GetComponent(typeof(T));
 		}
 
-		public void SendMessage(string methodName)
-		{
-			Send(methodName, null);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			Send(methodName, value);
-		}
-
-		void Send(string methodName, object value)
+		public void SendMessage(string methodName, object value = null)
 		{
 			bool received = false;
 			foreach (Component c in components.ToArray())
@@ -182,14 +172,12 @@ namespace UnityEngine
 				UnityHost.invokes.Add(new UnityHost.Invocation { target = this, method = methodName, due = Time.time + time, repeat = repeatRate });
 		}
 
-		public void CancelInvoke()
+		// every pending Invoke of this script, or those of that method
+		public void CancelInvoke(string methodName = null)
 		{
-			UnityHost.CancelInvokes(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			UnityHost.CancelInvokes(this, methodName);
+			foreach (UnityHost.Invocation i in UnityHost.invokes)
+				if (i.target == (object)this && (methodName == null || i.method == methodName))
+					i.cancelled = true;
 		}
 	}
 }

@@ -42,12 +42,7 @@ namespace UnityEngine
 			return Clone(original, position, rotation);
 		}
 
-		public static void Destroy(Object obj)
-		{
-			Destroy(obj, 0);
-		}
-
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj, float t = 0)
 		{
 			if (obj)
 				UnityHost.destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
@@ -169,36 +164,22 @@ namespace UnityEngine
 			}
 			if (type.IsPrimitive || type.IsEnum || type == typeof(string))
 				return true;
-			if (type.IsArray && type.GetArrayRank() == 1)
+			Type et = Element(type);
+			if (et != null)
 			{
-				Type et = type.GetElementType();
 				if (!IsSerializable(et))
 					return false;
 				if (v == null)
 					return true;
-				Array a = (Array)v, n = Array.CreateInstance(et, a.Length);
-				for (int i = 0; i < a.Length; i++)
+				IList from = (IList)v, n = type.IsArray ? Array.CreateInstance(et, from.Count) : (IList)Activator.CreateInstance(type);
+				for (int i = 0; i < from.Count; i++)
 				{
 					object e;
-					CopyValue(a.GetValue(i), et, map, out e);
-					n.SetValue(e, i);
-				}
-				result = n;
-				return true;
-			}
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-			{
-				Type et = type.GetGenericArguments()[0];
-				if (!IsSerializable(et))
-					return false;
-				if (v == null)
-					return true;
-				IList n = (IList)Activator.CreateInstance(type);
-				foreach (object x in (IList)v)
-				{
-					object e;
-					CopyValue(x, et, map, out e);
-					n.Add(e);
+					CopyValue(from[i], et, map, out e);
+					if (type.IsArray)
+						n[i] = e;
+					else
+						n.Add(e);
 				}
 				result = n;
 				return true;
@@ -216,10 +197,19 @@ namespace UnityEngine
 			return true;
 		}
 
+		// The element type of a one-dimensional array or a List<>; null for any other type.
+		static Type Element(Type type)
+		{
+			if (type.IsArray)
+				return type.GetArrayRank() == 1 ? type.GetElementType() : null;
+			return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+		}
+
+		// Unity serializes no array or list of arrays or lists.
 		static bool IsSerializable(Type t)
 		{
 			object dummy;
-			return !t.IsArray && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) && CopyValue(null, t, null, out dummy);
+			return Element(t) == null && !t.IsArray && CopyValue(null, t, null, out dummy);
 		}
 	}
 }

@@ -12,17 +12,12 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		internal virtual Vector2 Size { get { return new Vector2(1, 1); } }
-		internal virtual Vector2 Offset { get { return new Vector2(); } }
 	}
 
+	// The game's only collider shape: a box centred on its object.
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = new Vector2(1, 1);
-		public Vector2 offset;
-
-		internal override Vector2 Size { get { return size; } }
-		internal override Vector2 Offset { get { return offset; } }
 	}
 
 	public static class LayerMask
@@ -45,7 +40,7 @@ namespace UnityEngine
 	{
 		internal static string[] names;
 		static bool[,] touch = new bool[32, 32];
-		static HashSet<Tuple<Collider2D, Collider2D>> touching = new HashSet<Tuple<Collider2D, Collider2D>>();
+		static HashSet<Tuple<BoxCollider2D, BoxCollider2D>> touching = new HashSet<Tuple<BoxCollider2D, BoxCollider2D>>();
 
 		internal static void Load()
 		{
@@ -77,7 +72,7 @@ namespace UnityEngine
 		internal static void Step(List<GameObject> scene)
 		{
 			Load();
-			List<Collider2D> cols = new List<Collider2D>();
+			List<BoxCollider2D> cols = new List<BoxCollider2D>();
 			foreach (GameObject go in scene)
 			{
 				if (!go || !go.activeInHierarchy)
@@ -86,29 +81,29 @@ namespace UnityEngine
 				if (body != null)
 					go.transform.position += (Vector3)(body.velocity * Time.deltaTime);
 				foreach (Component c in go.components)
-					if (c is Collider2D && ((Collider2D)c).enabled)
-						cols.Add((Collider2D)c);
+					if (c is BoxCollider2D && ((BoxCollider2D)c).enabled)
+						cols.Add((BoxCollider2D)c);
 			}
-			HashSet<Tuple<Collider2D, Collider2D>> now = new HashSet<Tuple<Collider2D, Collider2D>>();
-			List<Tuple<Collider2D, Collider2D>> entered = new List<Tuple<Collider2D, Collider2D>>();
+			HashSet<Tuple<BoxCollider2D, BoxCollider2D>> now = new HashSet<Tuple<BoxCollider2D, BoxCollider2D>>();
+			List<Tuple<BoxCollider2D, BoxCollider2D>> entered = new List<Tuple<BoxCollider2D, BoxCollider2D>>();
 			for (int i = 0; i < cols.Count; i++)
 			{
 				for (int j = i + 1; j < cols.Count; j++)
 				{
-					Collider2D a = cols[i], b = cols[j];
+					BoxCollider2D a = cols[i], b = cols[j];
 					GameObject ga = a.gameObject, gb = b.gameObject;
 					if (ga == gb || !touch[ga.layer & 31, gb.layer & 31] || !Overlap(a, b))
 						continue;
 					if (ga.GetComponent<Rigidbody2D>() == null && gb.GetComponent<Rigidbody2D>() == null)
 						continue;
-					Tuple<Collider2D, Collider2D> pair = Tuple.Create(a, b);
+					Tuple<BoxCollider2D, BoxCollider2D> pair = Tuple.Create(a, b);
 					now.Add(pair);
 					if (!touching.Contains(pair))
 						entered.Add(pair);
 				}
 			}
 			touching = now;
-			foreach (Tuple<Collider2D, Collider2D> pair in entered)
+			foreach (Tuple<BoxCollider2D, BoxCollider2D> pair in entered)
 			{
 				Trigger(pair.Item1, pair.Item2);
 				Trigger(pair.Item2, pair.Item1);
@@ -127,23 +122,19 @@ namespace UnityEngine
 			}
 		}
 
-		static bool Overlap(Collider2D a, Collider2D b)
+		static bool Overlap(BoxCollider2D a, BoxCollider2D b)
 		{
-			Vector2 ca, sa, cb, sb;
-			Box(a, out ca, out sa);
-			Box(b, out cb, out sb);
-			return Math.Abs(ca.x - cb.x) * 2 < sa.x + sb.x && Math.Abs(ca.y - cb.y) * 2 < sa.y + sb.y;
+			Vector2 pa = a.transform.position, pb = b.transform.position, sa = Size(a), sb = Size(b);
+			return Math.Abs(pa.x - pb.x) * 2 < sa.x + sb.x && Math.Abs(pa.y - pb.y) * 2 < sa.y + sb.y;
 		}
 
-		// The box in world units: scaled by the transforms' scales.
-		static void Box(Collider2D c, out Vector2 center, out Vector2 size)
+		// The box's size in world units: scaled by the transforms' scales.
+		static Vector2 Size(BoxCollider2D c)
 		{
-			Vector3 scale = Vector3.one;
+			Vector2 size = c.size;
 			for (Transform t = c.transform; t != null; t = t.parent)
-				scale = new Vector3(scale.x * t.localScale.x, scale.y * t.localScale.y, 1);
-			Vector2 off = c.Offset, sz = c.Size;
-			center = (Vector2)c.transform.position + new Vector2(off.x * scale.x, off.y * scale.y);
-			size = new Vector2(Math.Abs(sz.x * scale.x), Math.Abs(sz.y * scale.y));
+				size = new Vector2(size.x * t.localScale.x, size.y * t.localScale.y);
+			return new Vector2(Math.Abs(size.x), Math.Abs(size.y));
 		}
 	}
 }

@@ -77,16 +77,9 @@ namespace UnityEngine
 
 		public static Object Load(string path)
 		{
-			return Load(path, typeof(Object));
-		}
-
-		public static Object Load(string path, Type type)
-		{
 			foreach (KeyValuePair<string, Object> a in assets)
-				if (Same(a.Key, path) && type.IsInstanceOfType(a.Value))
+				if (Same(a.Key, path))
 					return a.Value;
-			if (!type.IsAssignableFrom(typeof(TextAsset)))
-				return null;
 			string dir = Path.Combine(UnityHost.DataFolder, Path.GetDirectoryName(path) ?? "");
 			string file = Path.GetFileName(path);
 			if (!Directory.Exists(dir))
@@ -176,7 +169,6 @@ namespace UnityEngine
 			mouseNext = screenPos;
 		}
 
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keys.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return buttons.Contains(button); }
 		public static bool GetMouseButtonUp(int button) { return buttons.Contains(button); }

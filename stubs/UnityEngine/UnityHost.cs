@@ -71,9 +71,9 @@ namespace UnityEngine
 		// Steps 1/60 s frames until that much unscaled time has passed.
 		public static void Run(float seconds)
 		{
-			const float frame = 1f / 60;
-			for (float done = 0; done < seconds - 1e-4f; done += frame)
-				Step(Math.Min(frame, seconds - done));
+			const double frame = 1.0 / 60;
+			for (double done = 0; done < seconds - 1e-4; done += frame)
+				Step((float)Math.Min(frame, seconds - done));
 		}
 
 		// Destroys every scene object at once and resets time, input and invokes.
@@ -168,14 +168,7 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.cancelled);
 		}
 
-		internal static void CancelInvokes(MonoBehaviour target, string method)
-		{
-			foreach (Invocation i in invokes)
-				if (i.target == (object)target && (method == null || i.method == method))
-					i.cancelled = true;
-		}
-
-		// The most derived method of that name, public or not, taking at most one argument.
+		// The most derived method of that name, public or not, taking at most one argument (not a generic one).
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
 			Dictionary<string, MethodInfo> known;
@@ -186,13 +179,14 @@ namespace UnityEngine
 				return found;
 			for (Type t = type; found == null && t != null; t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == name && m.GetParameters().Length <= 1 && (found == null || m.GetParameters().Length == 0))
+					if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1 && (found == null || m.GetParameters().Length == 0))
 						found = m;
 			return known[name] = found;
 		}
 
-		// Calls a script method as Unity's messages do: a number converts to the parameter's type,
-		// a missing argument is passed as null (or the default of a value type).
+		// Calls a script method as Unity's messages do: a number converts to a number parameter's type,
+		// a missing argument is passed as null (or the default of a value type); an argument that does
+		// not fit is an error in the log, not a call.
 		internal static void Call(object target, MethodInfo m, object value)
 		{
 			ParameterInfo[] ps = m.GetParameters();
@@ -202,11 +196,35 @@ namespace UnityEngine
 				Type pt = ps[0].ParameterType;
 				if (value == null)
 					value = pt.IsValueType ? Activator.CreateInstance(pt) : null;
-				else if (!pt.IsInstanceOfType(value) && value is IConvertible && (pt.IsPrimitive || pt == typeof(decimal)))
-					value = Convert.ChangeType(value, pt);
+				else if (!pt.IsInstanceOfType(value) && (value = ToNumber(value, pt)) == null)
+				{
+					Debug.LogError("Failed to call function " + m.Name + " of class " + target.GetType().Name + ": the argument does not fit its " + pt.Name + " parameter");
+					return;
+				}
 				args = new object[] { value };
 			}
 			m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+		}
+
+		// A number as another number type; null when either is not a number or the value does not fit.
+		static object ToNumber(object value, Type type)
+		{
+			if (!Number(value.GetType()) || !Number(type))
+				return null;
+			try
+			{
+				return Convert.ChangeType(value, type);
+			}
+			catch (OverflowException)
+			{
+				return null;
+			}
+		}
+
+		static bool Number(Type t)
+		{
+			TypeCode code = Type.GetTypeCode(t);
+			return !t.IsEnum && code >= TypeCode.SByte && code <= TypeCode.Decimal;
 		}
 	}
 }
