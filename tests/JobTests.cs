@@ -136,6 +136,7 @@ public class JobTests
 		string title = UI + "TitleUI(Clone)/";
 		Assert.Contains("\"A gift from the King!", Show(UI + "StartFreeGem60(Clone)"));
 		Assert.Equal(65, PlayerPrefs.GetInt("gem"));
+		Assert.Equal(1, PlayerPrefs.GetInt("kingsGift"));
 		TestGame.Do("tap " + UI + "StartFreeGem60(Clone)/popWnd/BtnOk OnOkBtn", "wait 0.2");
 		Assert.DoesNotContain("StartFreeGem60", Show());
 
@@ -164,7 +165,9 @@ public class JobTests
 		Assert.Equal(dialogs, AndroidDialog.openDialogs.Count);
 		TestGame.Do("key Escape");
 		Assert.Equal(dialogs + 1, AndroidDialog.openDialogs.Count);
+		PlayerPrefs.SetInt("gem", 0);	// a lost save: YES writes it again
 		Assert.Contains("Application.Quit", Logged("answer YES"));
+		Assert.Equal(65, PlayerPrefs.GetInt("gem"));
 
 		TestGame.Do("tap " + title + "BtnMoreGame OnMoreGameBtn");
 		Assert.Equal("http://www.gamehouse.example/applink/app_android.php?name=getmonster", Application.openedURLs.Last());
@@ -187,6 +190,7 @@ public class JobTests
 		Assert.True(CGameCenter.isOnline());
 		Assert.Contains("Google Play: signed out", Logged("tap " + title + "LogOutBtn OnLogOutBtn"));
 		Assert.Contains("LogInBtn [login]", Show(title));
+		Assert.DoesNotContain("LogOutBtn", Show(title));
 		Assert.Contains("Google Play: signed in as Player", Logged("tap " + title + "LogInBtn OnLogInBtn"));
 		Assert.Contains("LogOutBtn [logout]", Show(title));
 		TestGame.Do("tap " + title + "LogOutBtn OnLogOutBtn");
@@ -222,8 +226,10 @@ public class JobTests
 		TestGame.Do("tap " + Map + "BtnBack OnBackBtn");
 		Assert.Contains("TitleUI(Clone)", Show());
 
-		// the chest after three plays (set up: three plays take long)
+		// the chest after three plays, stages 1-2 cleared with 2 and 1 stars (set up: playing them takes long)
 		PlayerPrefs.SetInt("playCnt", 3);
+		PlayerPrefs.SetInt("maxStage0", 3);
+		PlayerPrefs.SetString("star0", "21");
 		TestGame.Do("restart", "tap " + UI + "WarningUI(Clone) OnTouchScreen", "tap " + UI + "TitleUI(Clone)/BtnStageMode OnStageModeBtn");
 		CloseDcPop();
 		decimal gold = CCommon.curGold;
@@ -232,9 +238,10 @@ public class JobTests
 		Assert.True(CCommon.curGold > gold || CCommon.curGem > gem);
 		Assert.Equal(0, PlayerPrefs.GetInt("playCnt"));
 		Assert.Contains("chestAni/rewardPopTxt", Show(Map));
+		Assert.Equal(2, Show(Stage + "1").Split('\n').Count(l => l.EndsWith("[star]")));
 
-		TestGame.Do("tap " + Stage + "1 OnWaveBtn", "wait 0.1");
-		Assert.Contains("curWave \"WAVE 1\"", Show(UI + "GameUI(Clone)"));
+		TestGame.Do("tap " + Stage + "3 OnWaveBtn", "wait 0.1");
+		Assert.Contains("curWave \"WAVE 3\"", Show(UI + "GameUI(Clone)"));
 		Assert.NotNull(GameObject.Find("SummonGate(Clone)"));
 	}
 
@@ -244,15 +251,17 @@ public class JobTests
 		ToTitle();
 		TestGame.Do("tap " + UI + "StartFreeGem60(Clone)/popWnd/BtnOk OnOkBtn", "tap " + UI + "TitleUI(Clone)/BtnShop OnShopPopBtn");
 		string shop = UI + "TitleUI(Clone)/ShopPop(Clone)";
+		for (int i = 0; i < 10; i++)
+			CCommon.starCollect[0, i] = 1;	// ten stages with stars: twice the gold (set up: clearing them takes long)
 		TestGame.Do("tap " + shop + " OnBuyGold");
 		Assert.Equal(35, PlayerPrefs.GetInt("gem"));
-		Assert.Equal(10000300m, CCommon.curGold);
+		Assert.Equal(20000300m, CCommon.curGold);
 		Assert.Contains("Google Play billing: gem480 not paid", Logged("tap " + shop + " OnIap_4_btn"));
 		Assert.Contains("Tapjoy: show offwall", Logged("tap " + shop + " OnIap_6_btn"));
 		Assert.Equal(35, CCommon.curGem);
 		TestGame.Do("tap " + shop + "/goldDropBtn OnBtnMe");
 		Assert.Equal(5, CCommon.curGem);
-		Assert.Equal(20000300m, CCommon.curGold);
+		Assert.Equal(40000300m, CCommon.curGold);
 		Assert.Contains("goldDropBtn <button off>", Show(shop));
 		TestGame.Do("tap " + shop + "/popBg/BtnClose OnCloseBtn", "wait 0.3");
 		Assert.DoesNotContain("ShopPop", Show());
@@ -265,7 +274,7 @@ public class JobTests
 		Assert.NotNull(GameObject.Find("GemStone(Clone)"));
 		Assert.NotNull(GameObject.Find("SummonGate(Clone)"));
 		Assert.NotNull(GameObject.Find("bg_area_1(Clone)"));
-		TestGame.Do("tap " + Hire, "wait 1.6", "tap " + Hire);
+		TestGame.Do("tap " + Hire, "tap " + Hire, "wait 1.6", "tap " + Hire);
 		Assert.Equal(9, CCommon.curMeat);
 		Assert.Equal(2, Tagged("Player", "Player_Knight(Clone)").Length);
 		TestGame.Do("wait 2.1");
@@ -273,7 +282,7 @@ public class JobTests
 		Assert.NotEmpty(Tagged("Monster", "N_slime_"));
 		Assert.Contains("mini_monster", Show(Game + "Panel_minimap"));
 		Assert.Contains("mini_hero", Show(Game + "Panel_minimap"));
-		for (int i = 0; i < 8 && CCommon.curGold == 300; i++)
+		for (int i = 0; i < 12 && CCommon.curGold == 300; i++)
 			TestGame.Do("tap " + Hire, "wait 2.5");
 		Assert.True(CCommon.curGold > 300);
 	}
@@ -284,6 +293,7 @@ public class JobTests
 		ToWave();
 		Assert.True(PlayUntil(() => GameObject.Find("SummonGate(Clone)") == null, 60, true));
 		Assert.NotNull(GameObject.Find("SummonGate_ruins(Clone)"));
+		Assert.True(CCommon.dailyQuestCur[4] > 0);	// monsters killed
 		TestGame.Do("wait 2.1");
 		Assert.Contains("popClearMsg \"1 Wave Cleared!\"", Show(Game + "popNextWnd"));
 
@@ -397,10 +407,6 @@ public class JobTests
 		Assert.Contains("curWave \"WAVE 2\"", Show(Game));
 		Assert.Contains("wave \"STAGE 2\"", Show(UI + "EftPrefab_NewWave(Clone)"));
 		Assert.NotNull(GameObject.Find("SummonGate(Clone)"));
-
-		TestGame.Do("tap " + Game + "BtnPause OnPauseBtn", "tap " + Game + "pauseUI/pausePanel/BtnHome OnHomeBtn", "wait 0.1");
-		Assert.Contains("stageBtn_2 [stageBtn_normal] <button>", Show(Stage + "2"));
-		Assert.Equal(3, Show(Stage + "1").Split('\n').Count(l => l.EndsWith("[star]")));
 	}
 
 	[Fact]
@@ -411,6 +417,7 @@ public class JobTests
 		string res = UI + "ResultUI(Clone)/";
 		string shown = Show(res);
 		Assert.Contains("defeat [result_defeat]", shown);
+		Assert.DoesNotContain("congratulation", shown);
 		Assert.Contains("clearWave \"1\"", shown);
 		Assert.Contains("tipTxt \"", shown);
 		Assert.Contains("shareTipObj/shareTip \"Share now!", shown);
@@ -427,13 +434,15 @@ public class JobTests
 		TestGame.Do("wait 1", "tap " + res + "BtnHome OnHomBtn");
 		Assert.Contains("MiniMapUI(Clone)", Show());
 
-		// wave 120 (set up: reaching it takes long) ends in congratulations
+		// wave 120 (set up: reaching it takes long) cleared, its chest taken: congratulations
 		PlayerPrefs.SetInt("maxStage0", 120);
 		TestGame.Do("restart", "tap " + UI + "WarningUI(Clone) OnTouchScreen", "tap " + UI + "TitleUI(Clone)/BtnStageMode OnStageModeBtn");
 		CloseDcPop();
-		TestGame.Do("tap " + Stage + "120 OnWaveBtn", "wait 0.1");
-		BreakGemStone();
+		TestGame.Do("tap " + Stage + "120 OnWaveBtn", "wait 1.1");
+		GameObject.Find("SummonGate(Clone)").SendMessage("SetDamage", new CDamageData { damage = 100000, level = 1 });
+		TestGame.Do("wait 2.1", "tap " + Game + "popNextWnd/rewardBtn_0 OnChestBtn", "wait 6.4");
 		Assert.Contains("congratulation [result_congratulation]", Show(res));
+		Assert.DoesNotContain("defeat", Show(res));
 		Assert.Contains("clearWave \"120\"", Show(res));
 	}
 
@@ -529,13 +538,13 @@ public class JobTests
 			"tap " + title + "BtnStageMode OnStageModeBtn");
 		CloseDcPop();
 		TestGame.Do("tap " + Stage + "1 OnWaveBtn", "tap " + UI + "GameUI(Clone) OnBuyGoldBtn", "tap " + Game + "unitUiGrid/UnitSlot(Clone)/upBtn OnUpgradeBtn",
-			"tap " + Game + "upgBtnListSlot_1 OnUpgradeMaxFoodBtn", "tap " + Game + "getArtifactBtn OnRandomArtifact", "tap " + Hire, "wait 1.1");
+			"tap " + Game + "upgBtnListSlot_1 OnUpgradeMaxFoodBtn", "tap " + Game + "skillBtnListSlot_0/upBtn OnUpgradeBtn", "tap " + Game + "getArtifactBtn OnRandomArtifact", "tap " + Hire, "wait 1.1");
 		GameObject.Find("SummonGate(Clone)").SendMessage("SetDamage", new CDamageData { damage = 100, level = 1 });
 		TestGame.Do("wait 2.1", "tap " + Game + "popNextWnd/rewardBtn_0 OnChestBtn");
 		System.Func<string> progress = () => string.Join(" ", CCommon.curGem, CCommon.curGold, CCommon.maxStage[0], CCommon.starCollect[0, 0], CCommon.unitList[0].level,
-			CCommon.upgrade[1].level, CCommon.artifactList[0].id, CCommon.artifactList[0].level, CCommon.dailyQuestCur[3], CCommon.dailyQuestCur[5], CCommon.kingsGift, CCommon.language, CCommon.volume);
+			CCommon.upgrade[1].level, CCommon.skill[0].level, CCommon.artifactList[0].id, CCommon.artifactList[0].level, CCommon.dailyQuestCur[0], CCommon.dailyQuestCur[3], CCommon.dailyQuestCur[5], CCommon.kingsGift, CCommon.language, CCommon.volume);
 		string before = progress();
-		Assert.Matches(@"^\d+ [\d.]+ 2 3 2 1 \d 1 1 1 True japanese 0$", before);
+		Assert.Matches(@"^\d+ [\d.]+ 2 3 2 1 2 \d+ 1 1 1 1 True japanese 0$", before);
 		TestGame.Do("restart", "tap " + UI + "WarningUI(Clone) OnTouchScreen", "wait 0.1");
 		Assert.Equal(before, progress());
 		Assert.Contains("logoJp", Show(title));

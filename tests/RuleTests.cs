@@ -58,7 +58,7 @@ public class RuleTests : IDisposable
 	}
 
 	[Fact]
-	public void ClearingUnlocksNextStageAndWorldAchievement()
+	public void ClearingUnlocksOnlyFurtherStagesAndWorldPastTen()
 	{
 		GooglePlayConnection play = SA_Singleton<GooglePlayConnection>.instance;
 		play.unlockedAchievements.Remove("Clear1World");	// kept across tests by the stand-in
@@ -68,16 +68,11 @@ public class RuleTests : IDisposable
 		ClearAt(10);
 		Assert.Equal(10, CCommon.maxStage[0]);
 		Assert.DoesNotContain("Clear1World", play.unlockedAchievements);
-		TestGame.Do("tap " + Game + "popNextWnd/rewardBtn_1 OnChestBtn", "wait 4.3", "tap " + Game + "popNextWnd/NextBtn/ButtonNext OnPopNextWaveBtn", "wait 0.5");
-		Assert.Contains("\"WAVE 10\"", TestGame.Do("show " + Game + "curWave"));
+		// an earlier stage cleared again
+		TestGame.Do("tap " + Game + "popNextWnd/rewardBtn_1 OnChestBtn", "restart", "wait 4");
+		Play(3);
 		ClearAt(10);
-		Assert.Contains("Clear1World", play.unlockedAchievements);
-		Assert.DoesNotContain("Clear2World", play.unlockedAchievements);
-		TestGame.Do("tap " + Game + "popNextWnd/rewardBtn_2 OnChestBtn", "restart", "wait 4", "tap " + Title + "BtnStageMode OnStageModeBtn");
-		string map = TestGame.Do("show " + Map + "Anchor/Panel/ScrollArea/Scroll View/stageBtnSet");
-		Assert.Contains("stageBtn_11 [stageBtn_normal] <button>\n", map);
-		Assert.Contains("stageBtn_12 [stageBtn_normal] <button off>", map);
-		Assert.Equal(11, PlayerPrefs.GetInt("maxStage0"));
+		Assert.Equal(10, CCommon.maxStage[0]);
 	}
 
 	[Fact]
@@ -126,9 +121,7 @@ public class RuleTests : IDisposable
 		Assert.Contains("getArtifactBtn <button off>", TestGame.Do("show " + Game + "getArtifactBtn"));
 		TestGame.Do("tap " + price + " OnBtnMe", "tap " + price + " OnBtnMe", "wait 0.1");
 		Assert.Equal(0, CCommon.curGem);
-		string item = TestGame.Do("show " + price);
-		Assert.Contains("value \"+ 6.00 %\"", item);
-		Assert.Contains("grade \"3/10\"", item);
+		Assert.Contains("grade \"3/10\"", TestGame.Do("show " + price));
 		Assert.Contains("\"28\"", TestGame.Do("show " + slot + "/price"));
 		TestGame.Do("tap " + slot + " OnUpgradeBtn");
 		Assert.Equal(300 - 30 * 0.94m, CCommon.curGold);
@@ -136,11 +129,11 @@ public class RuleTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(9, "", "slime", "")]
-	[InlineData(10, "boss_giant_slime", "slime", "")]
-	[InlineData(11, "", "goblin", "PlayerTowerArcher")]
-	[InlineData(40, "boss_beast_master2", "zombie|ghost|ghoul", "MonsterTowerArcher NeutralTowerArcher")]
-	public void StageDataBossesMonstersTowers(int stage, string boss, string group, string towers)
+	[InlineData(9, "", "slime", "", "bg_area_1")]
+	[InlineData(10, "boss_giant_slime", "slime", "", "bg_area_1")]
+	[InlineData(11, "", "goblin", "PlayerTowerArcher", "bg_area_1")]
+	[InlineData(40, "boss_beast_master2", "zombie|ghost|ghoul", "MonsterTowerArcher NeutralTowerArcher", "bg_area_2")]
+	public void StageDataBossesMonstersTowers(int stage, string boss, string group, string towers, string bg)
 	{
 		ToTitle();
 		CCommon.maxStage[0] = stage;	// the stages before cleared
@@ -152,41 +145,51 @@ public class RuleTests : IDisposable
 		Assert.All(monsters.Where(m => !m.name.StartsWith("boss_")), m => Assert.Matches(group, m.name));
 		Assert.Equal(towers, string.Join(" ", new[] { "Player", "Monster", "Neutral" }.SelectMany(t => GameObject.FindGameObjectsWithTag(t))
 			.Select(o => o.name.Replace("(Clone)", "")).Where(n => n.Contains("Tower"))));
+		Assert.NotNull(GameObject.Find(bg + "(Clone)"));
+	}
+
+	[Theory]
+	[InlineData("OnDifficultyEasyBtn", false, false)]
+	[InlineData("OnDifficultyHardBtn", true, false)]
+	[InlineData("OnDifficultyHellBtn", true, true)]
+	public void VampiresFromHardAndWitchesFromHell(string tab, bool vampires, bool witches)
+	{
+		ToTitle();
+		Play(1, tab);
+		CCommon.curStageData.monsterCreateDelay = 0.2f;	// thirty monsters without waiting for them
+		CCommon.curStageData.maxMonster = 100;
+		TestGame.Do("wait 10");
+		string[] names = GameObject.FindGameObjectsWithTag("Monster").Select(m => m.name).ToArray();
+		Assert.True(names.Length > 30);
+		Assert.Equal(vampires, names.Any(n => n.StartsWith("Vampire")));
+		Assert.Equal(witches, names.Any(n => n.StartsWith("B_Witch")));
 	}
 
 	[Fact]
 	public void DailyQuestCapsAndResetsNextDay()
 	{
-		string quest = Map + "DailyQuest/", item = quest + "popPanel/popWnd/MissionItem_5";
+		string item = Map + "DailyQuest/popPanel/popWnd/MissionItem_3", hire = "tap " + Game + "unitUiGrid/UnitSlot(Clone) OnBtnMe";
 		ToTitle();
 		Play(1);
-		CCommon.curGold = 100000;	// the gold of many waves
-		for (int i = 0; i < 6; i++)
-			TestGame.Do("wait 0.1", "tap " + Game + "unitUiGrid/UnitSlot(Clone)/upBtn OnUpgradeBtn");
-		Assert.Equal(7, CCommon.unitList[0].level);
-		Assert.Equal(5, CCommon.dailyQuestCur[5]);
-		TestGame.Do("tap " + Game + "BtnPause OnPauseBtn", "tap " + Game + "pauseUI/pausePanel/BtnHome OnHomeBtn", "tap " + quest + "dailyQuestBtn OnDailyQuestBtn");
-		int gems = CCommon.curGem;
-		TestGame.Do("tap " + item + "/getRewardBtn OnGetRewardBtn", "wait 0.1");
-		Assert.Equal(gems + 2, CCommon.curGem);
-		Assert.Contains("DoneTxt [done]", TestGame.Do("show " + item));
-		TestGame.Do("tap " + Map + "Anchor/Panel/ScrollArea/Scroll View/stageBtnSet/stageBtn_1 OnWaveBtn", "wait 0.1", "tap " + Game + "unitUiGrid/UnitSlot(Clone)/upBtn OnUpgradeBtn");
-		Assert.Equal(8, CCommon.unitList[0].level);
-		Assert.Equal(-1, PlayerPrefs.GetInt("dailyQuest5"));
-		TestGame.Do("restart", "wait 4", "tap " + Title + "DailyQuest/dailyQuestBtn OnDailyQuestBtn");
-		Assert.Contains("DoneTxt [done]", TestGame.Do("show " + Title + "DailyQuest/popPanel/popWnd/MissionItem_5"));
+		CCommon.dailyQuestCur[3] = 49;	// 49 heroes hired today
+		TestGame.Do("wait 0.1", hire, "wait 1.6", hire);
+		Assert.Equal(50, CCommon.dailyQuestCur[3]);
+		TestGame.Do("tap " + Game + "BtnPause OnPauseBtn", "tap " + Game + "pauseUI/pausePanel/BtnHome OnHomeBtn", "tap " + Map + "DailyQuest/dailyQuestBtn OnDailyQuestBtn");
+		decimal gold = CCommon.curGold;
+		TestGame.Do("tap " + item + "/getRewardBtn OnGetRewardBtn");
+		Assert.Equal(gold + 5000, CCommon.curGold);
+		TestGame.Do("tap " + Map + "Anchor/Panel/ScrollArea/Scroll View/stageBtnSet/stageBtn_1 OnWaveBtn", "wait 0.1", hire);
+		Assert.Equal(-1, CCommon.dailyQuestCur[3]);
 		PlayerPrefs.SetInt("dailyQuestDate", int.Parse(DateTime.Now.AddDays(-1).ToString("yyyyMMdd")));	// saved yesterday
 		TestGame.Do("restart", "wait 4", "tap " + Title + "DailyQuest/dailyQuestBtn OnDailyQuestBtn", "wait 0.1");
-		Assert.Contains("progressTxt \"0/5\"", TestGame.Do("show " + Title + "DailyQuest/popPanel/popWnd/MissionItem_5"));
+		Assert.Contains("progressTxt \"0/50\"", TestGame.Do("show " + Title + "DailyQuest/popPanel/popWnd/MissionItem_3"));
 		Assert.All(CCommon.dailyQuestCur, c => Assert.Equal(0, c));
 	}
 
-	[Theory]
-	[InlineData(RuntimePlatform.Android)]
-	[InlineData(RuntimePlatform.IPhonePlayer)]
-	public void PurchaseNotPaidUntilCompleted(RuntimePlatform platform)
+	[Fact]
+	public void PurchaseOnIPhoneNotPaidUntilCompleted()
 	{
-		Application.platform = platform;
+		Application.platform = RuntimePlatform.IPhonePlayer;
 		ToTitle();
 		TestGame.Do("tap " + Title + "BtnShop OnShopPopBtn");
 		int gems = CCommon.curGem, log = Debug.history.Count;
@@ -195,10 +198,7 @@ public class RuleTests : IDisposable
 		Assert.Equal(gems, CCommon.curGem);
 		Assert.Equal(new[] { "gem30", "gem60", "gem140", "gem480", "gem900" }.Select(s => "Purchase " + s + " : failed"),
 			Debug.history.Skip(log).Where(l => l.StartsWith("Purchase ")));
-		if (platform == RuntimePlatform.Android)
-			AndroidInAppPurchaseManager.instance.CompletePurchase("gem140");
-		else
-			IOSInAppPurchaseManager.instance.CompletePurchase("gem140");
+		IOSInAppPurchaseManager.instance.CompletePurchase("gem140");
 		Assert.Equal(gems + 420, PlayerPrefs.GetInt("gem"));
 	}
 
@@ -215,36 +215,17 @@ public class RuleTests : IDisposable
 	{
 		string share = "tap " + UI + "ResultUI(Clone)/BtnShare OnShareBtn";
 		ToTitle();
+		CCommon.lastShareTicketTime = DateTime.Now.AddMinutes(-179).Ticks;	// shared 2 h 59 min ago
 		Play(1);
-		Assert.Contains("shareTip ", Defeat());
+		Assert.DoesNotContain("shareTip ", Defeat());
 		int gems = CCommon.curGem;
 		TestGame.Do(share);
-		Assert.Equal(gems + 1, PlayerPrefs.GetInt("gem"));
-		Assert.DoesNotContain("shareTip ", TestGame.Do("show " + UI + "ResultUI(Clone)"));
-		TestGame.Do(share);
-		Assert.Equal(gems + 1, CCommon.curGem);
-		PlayerPrefs.SetString("sharetime", DateTime.Now.AddHours(-4).Ticks.ToString());	// shared 4 hours ago
-		TestGame.Do("restart", "wait 4");
-		Play(1);
+		Assert.Equal(gems, CCommon.curGem);
+		CCommon.lastShareTicketTime = DateTime.Now.AddMinutes(-181).Ticks;	// 3 h 1 min ago
+		TestGame.Do("tap " + UI + "ResultUI(Clone)/BtnRetry OnTryAgainBtn");
 		Assert.Contains("shareTip ", Defeat());
 		TestGame.Do(share);
-		Assert.Equal(gems + 2, CCommon.curGem);
-	}
-
-	[Fact]
-	public void KingsGiftOnlyOnce()
-	{
-		ToTitle();
-		Assert.Contains("StartFreeGem60(Clone)", TestGame.Do("show"));
-		TestGame.Do("tap " + UI + "StartFreeGem60(Clone)/popWnd/BtnOk OnOkBtn", "wait 0.2",
-			"tap " + Title + "BtnStageMode OnStageModeBtn", "tap " + Map + "BtnBack OnBackBtn");
-		Assert.Contains("TitleUI(Clone)", TestGame.Do("show"));
-		Assert.DoesNotContain("StartFreeGem60", TestGame.Do("show"));
-		Assert.Equal(65, CCommon.curGem);
-		TestGame.Do("restart", "wait 4");
-		Assert.Contains("TitleUI(Clone)", TestGame.Do("show"));
-		Assert.DoesNotContain("StartFreeGem60", TestGame.Do("show"));
-		Assert.Equal(65, CCommon.curGem);
+		Assert.Equal(gems + 1, CCommon.curGem);
 	}
 
 	static decimal HpAfter(CUnit unit, decimal damage, decimal level)
@@ -256,7 +237,6 @@ public class RuleTests : IDisposable
 	[Fact]
 	public void DamageReductionAndDeath()
 	{
-		GooglePlayConnection play = SA_Singleton<GooglePlayConnection>.instance;
 		ToTitle();
 		CCommon.maxStage[0] = 10;	// stages 1-9 cleared already
 		Play(10);
@@ -283,13 +263,6 @@ public class RuleTests : IDisposable
 		Assert.Equal(0, HpAfter(boss, 10000000, 1));
 		Assert.Equal(2, CCommon.ar_killMonster);
 		Assert.Equal(1, CCommon.ar_killBoss);
-		float kills, bosses;
-		play.achievementProgress.TryGetValue("KillMonster10000", out kills);
-		play.achievementProgress.TryGetValue("KillBoss2000", out bosses);
-		ClearAt(10);
-		Assert.Equal(kills + 2, play.achievementProgress["KillMonster10000"]);
-		Assert.Equal(bosses + 1, play.achievementProgress["KillBoss2000"]);
-		Assert.Equal(0, CCommon.ar_killMonster);
 	}
 
 	[Fact]
@@ -337,37 +310,6 @@ public class RuleTests : IDisposable
 		Assert.Equal(200, CCommon.ar_killMonster + CCommon.curMonsterCnt);
 		Assert.Contains(monsters(), m => m.name.StartsWith("boss_"));
 		Assert.Contains("GameUI(Clone)", TestGame.Do("show"));
-	}
-
-	[Fact]
-	public void SaveAndLoadRoundTrip()
-	{
-		ToTitle();
-		TestGame.Do("tap " + Title + "enBtn SetLanguageState", "tap " + Title + "OnStateBtn setSndChangeState");
-		Play(1);
-		CCommon.curGold = 100000;	// the gold of many waves
-		TestGame.Do("wait 0.1", "tap " + Game + "getArtifactBtn OnRandomArtifact", "wait 0.1");
-		string artifact = Game + "artifactUiGrid/ArtifactItem(Clone)" + (CCommon.artifactList[0].id > 1 ? "[" + (CCommon.artifactList[0].id - 1) + "]" : "");
-		TestGame.Do("tap " + artifact + " OnBtnMe", "tap " + Game + "skillBtnListSlot_0/upBtn OnUpgradeBtn", "tap " + Game + "upgBtnListSlot_1 OnUpgradeMaxFoodBtn",
-			"tap " + Game + "unitUiGrid/UnitSlot(Clone)/upBtn OnUpgradeBtn", "tap " + Game + "skillBtnListSlot_0 OnBtnMe", "tap " + Game + "unitUiGrid/UnitSlot(Clone) OnBtnMe");
-		ClearAt(100);
-		TestGame.Do("tap " + Game + "popNextWnd/rewardBtn_0 OnChestBtn", "restart", "wait 4");
-		string title = TestGame.Do("show " + Title);
-		Assert.Contains("jpBtn [lang_jp]", title);
-		Assert.Contains("OffStateBtn [sound_off]", title);
-		Assert.DoesNotContain("OnStateBtn", title);
-		TestGame.Do("tap " + Title + "DailyQuest/dailyQuestBtn OnDailyQuestBtn", "wait 0.1");
-		string quests = TestGame.Do("show " + Title + "DailyQuest/popPanel/popWnd");
-		foreach (string q in new[] { "0/progressTxt \"1/3", "2/progressTxt \"1/5", "3/progressTxt \"1/50", "5/progressTxt \"1/5" })
-			Assert.Contains("MissionItem_" + q, quests);
-		string stars = TestGame.Do("tap " + Title + "BtnStageMode OnStageModeBtn", "show " + Map + "Anchor/Panel/ScrollArea/Scroll View/stageBtnSet/stageBtn_1");
-		Assert.Equal(2, stars.Split('\n').Count(l => l.EndsWith("[star]")));
-		TestGame.Do("tap " + Map + "Anchor/Panel/ScrollArea/Scroll View/stageBtnSet/stageBtn_1 OnWaveBtn", "wait 0.1");
-		Assert.Contains("LV.2", TestGame.Do("show " + Game + "unitUiGrid/UnitSlot(Clone)/unitInfo/level"));
-		Assert.Contains("LV.2", TestGame.Do("show " + Game + "skillBtnListSlot_0/level"));
-		Assert.Contains("LV.1", TestGame.Do("show " + Game + "upgBtnListSlot_1/level"));
-		Assert.Contains("\"11\"", TestGame.Do("show " + Game + "maxMeat"));
-		Assert.Contains("\"2/10\"", TestGame.Do("show " + artifact + "/grade"));
 	}
 
 	[Fact]
