@@ -302,6 +302,16 @@ public class JobTests
 		Assert.NotNull(GameObject.Find("GenStone_ruins(Clone)"));
 		TestGame.Do("wait 2.1");
 		Assert.Contains("defeat [result_defeat]", Show(UI + "ResultUI(Clone)"));
+
+		// shots: an archer's arrows, then the bow tower's bolts of stage 11 (set up: the stages before take long)
+		System.Func<bool> hurt = () => Tagged("Monster", "N_").Any(m => m.GetComponent<CMonster>().hp < m.GetComponent<CMonster>().maxHp);
+		ToWave();
+		TestGame.Do("tap " + Game + "unitUiGrid/UnitSlot(Clone)[1]/upBtn OnUpgradeBtn", "wait 0.1", "tap " + Game + "unitUiGrid/UnitSlot(Clone)[1] OnBtnMe");
+		Assert.True(PlayUntil(hurt, 30, false));
+		ToMap();
+		CCommon.maxStage[0] = 11;
+		TestGame.Do("wait 1.1", "tap " + Stage + "11 OnWaveBtn");
+		Assert.True(PlayUntil(hurt, 30, false));
 	}
 
 	[Fact]
