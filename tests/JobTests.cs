@@ -20,12 +20,6 @@ public class JobTests
 		return Debug.history.Skip(n).ToArray();
 	}
 
-	// a fresh save to the title (first run: through the intro), the king's gift popup started
-	static void ToTitle()
-	{
-		TestGame.Boot();
-		TestGame.Do("tap " + UI + "WarningUI(Clone) OnTouchScreen", "tap " + UI + "IntroUI(Clone)/BtnSkip OnSkipBtn", "wait 0.1");
-	}
 
 	// the day's discount popup shows at most once a day per type: closed when it is there
 	static void CloseDcPop()
@@ -39,7 +33,7 @@ public class JobTests
 	// a fresh save to the stage select
 	static void ToMap()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		TestGame.Do("tap " + UI + "StartFreeGem60(Clone)/popWnd/BtnOk OnOkBtn", "tap " + UI + "TitleUI(Clone)/BtnStageMode OnStageModeBtn");
 		CloseDcPop();
 	}
@@ -132,7 +126,7 @@ public class JobTests
 	[Fact]
 	public void Job04_Title()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		string title = UI + "TitleUI(Clone)/";
 		Assert.Contains("\"A gift from the King!", Show(UI + "StartFreeGem60(Clone)"));
 		Assert.Equal(65, PlayerPrefs.GetInt("gem"));
@@ -184,7 +178,7 @@ public class JobTests
 	[Fact]
 	public void Job05_SignInLeaderboardAchievements()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		string title = UI + "TitleUI(Clone)/";
 		TestGame.Do("wait 1");
 		Assert.True(CGameCenter.isOnline());
@@ -248,7 +242,7 @@ public class JobTests
 	[Fact]
 	public void Job07_Shop()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		TestGame.Do("tap " + UI + "StartFreeGem60(Clone)/popWnd/BtnOk OnOkBtn", "tap " + UI + "TitleUI(Clone)/BtnShop OnShopPopBtn");
 		string shop = UI + "TitleUI(Clone)/ShopPop(Clone)";
 		for (int i = 0; i < 10; i++)
@@ -514,7 +508,7 @@ public class JobTests
 	[Fact]
 	public void Job16_InAppPurchase()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		TestGame.Do("tap " + UI + "StartFreeGem60(Clone)/popWnd/BtnOk OnOkBtn", "tap " + UI + "TitleUI(Clone)/BtnShop OnShopPopBtn");
 		Assert.Contains("Purchase gem60 : failed", Logged("tap " + UI + "TitleUI(Clone)/ShopPop(Clone) OnIap_2_btn"));
 		Assert.Equal(65, CCommon.curGem);
@@ -526,7 +520,7 @@ public class JobTests
 	[Fact]
 	public void Job17_Offerwalls()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		int gem = CCommon.curGem;
 		TapjoyUnity.Tapjoy.AddEarnedCurrency(7);
 		Assert.Equal(gem + 7, CCommon.curGem);
@@ -542,7 +536,7 @@ public class JobTests
 	[Fact]
 	public void Job18_SaveAndLoad()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		string title = UI + "TitleUI(Clone)/";
 		TestGame.Do("tap " + UI + "StartFreeGem60(Clone)/popWnd/BtnOk OnOkBtn", "tap " + title + "enBtn SetLanguageState", "tap " + title + "OnStateBtn setSndChangeState",
 			"tap " + title + "BtnStageMode OnStageModeBtn");
@@ -564,7 +558,7 @@ public class JobTests
 	[Fact]
 	public void Job19_WebView()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		WebViewObject view = GameObject.Find("WebViewObject").GetComponent<WebViewObject>();
 		Assert.Equal("http://www.gamehouse.example/banner/getmonster.html", view.url);
 		view.CallFromPage("http://www.gamehouse.example/event");

@@ -14,12 +14,6 @@ public class RuleTests : IDisposable
 
 	const string UI = "UI Root/Camera/", Title = UI + "TitleUI(Clone)/", Map = UI + "MiniMapUI(Clone)/", Game = UI + "GameUI(Clone)/";
 
-	// a fresh save through the warning screen and the intro to the title
-	static void ToTitle()
-	{
-		TestGame.Boot();
-		TestGame.Do("tap " + UI + "WarningUI(Clone) OnTouchScreen", "tap " + UI + "IntroUI(Clone)/BtnSkip OnSkipBtn");
-	}
 
 	// title → stage select (difficulty tab) → the stage's button
 	static void Play(int stage, string tab = "OnDifficultyEasyBtn")
@@ -48,7 +42,7 @@ public class RuleTests : IDisposable
 	[InlineData(121f, 1)]
 	public void StarsByClearTime(float time, int stars)
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		Play(1);
 		string pop = ClearAt(time);
 		Assert.Contains("starAni_" + (stars - 1) + " [", pop);
@@ -62,7 +56,7 @@ public class RuleTests : IDisposable
 	{
 		GooglePlayConnection play = SA_Singleton<GooglePlayConnection>.instance;
 		play.unlockedAchievements.Remove("Clear1World");	// kept across tests by the stand-in
-		ToTitle();
+		TestGame.ToTitle();
 		CCommon.maxStage[0] = 9;	// stages 1-8 cleared already
 		Play(9);
 		ClearAt(10);
@@ -82,7 +76,7 @@ public class RuleTests : IDisposable
 		decimal[] drops = { 8, 16, 32, 48 };
 		for (int i = 0; i < tabs.Length; i++)
 		{
-			ToTitle();
+			TestGame.ToTitle();
 			Play(1, tabs[i]);
 			Assert.Equal(drops[i], CCommon.goldDrop);
 		}
@@ -100,7 +94,7 @@ public class RuleTests : IDisposable
 	[Fact]
 	public void ChallengeEndsAt180Seconds()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		Play(1, "OnDifficultyChallengeBtn");
 		CCommon.gameTime = 179.5f;	// the challenge's time limit nearly spent
 		Assert.DoesNotContain("ResultUI(Clone)", TestGame.Do("wait 0.2", "show"));
@@ -110,7 +104,7 @@ public class RuleTests : IDisposable
 	[Fact]
 	public void ArtifactValueAndPriceDiscount()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		Play(1);
 		CCommon.curGem = 300;	// the gems of many waves
 		string slot = Game + "unitUiGrid/UnitSlot(Clone)[1]/upBtn", price = Game + "artifactUiGrid/ArtifactItem(Clone)[1]";
@@ -135,7 +129,7 @@ public class RuleTests : IDisposable
 	[InlineData(40, "boss_beast_master2", "zombie|ghost|ghoul", "MonsterTowerArcher NeutralTowerArcher", "bg_area_2")]
 	public void StageDataBossesMonstersTowers(int stage, string boss, string group, string towers, string bg)
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		CCommon.maxStage[0] = stage;	// the stages before cleared
 		Play(stage);
 		TestGame.Do("wait 3.5");
@@ -154,7 +148,7 @@ public class RuleTests : IDisposable
 	[InlineData("OnDifficultyHellBtn", true, true)]
 	public void VampiresFromHardAndWitchesFromHell(string tab, bool vampires, bool witches)
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		Play(1, tab);
 		CCommon.curStageData.monsterCreateDelay = 0.2f;	// thirty monsters without waiting for them
 		CCommon.curStageData.maxMonster = 100;
@@ -169,7 +163,7 @@ public class RuleTests : IDisposable
 	public void DailyQuestCapsAndResetsNextDay()
 	{
 		string item = Map + "DailyQuest/popPanel/popWnd/MissionItem_3", hire = "tap " + Game + "unitUiGrid/UnitSlot(Clone) OnBtnMe";
-		ToTitle();
+		TestGame.ToTitle();
 		Play(1);
 		CCommon.dailyQuestCur[3] = 49;	// 49 heroes hired today
 		TestGame.Do("wait 0.1", hire, "wait 1.6", hire);
@@ -190,7 +184,7 @@ public class RuleTests : IDisposable
 	public void PurchaseOnIPhoneNotPaidUntilCompleted()
 	{
 		Application.platform = RuntimePlatform.IPhonePlayer;
-		ToTitle();
+		TestGame.ToTitle();
 		TestGame.Do("tap " + Title + "BtnShop OnShopPopBtn");
 		int gems = CCommon.curGem, log = Debug.history.Count;
 		for (int i = 1; i <= 5; i++)	// the five purchase buttons (each shows its price label)
@@ -214,7 +208,7 @@ public class RuleTests : IDisposable
 	public void ShareRewardOnlyAfterThreeHours()
 	{
 		string share = "tap " + UI + "ResultUI(Clone)/BtnShare OnShareBtn";
-		ToTitle();
+		TestGame.ToTitle();
 		CCommon.lastShareTicketTime = DateTime.Now.AddMinutes(-179).Ticks;	// shared 2 h 59 min ago
 		Play(1);
 		Assert.DoesNotContain("shareTip ", Defeat());
@@ -237,7 +231,7 @@ public class RuleTests : IDisposable
 	[Fact]
 	public void DamageReductionAndDeath()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		CCommon.maxStage[0] = 10;	// stages 1-9 cleared already
 		Play(10);
 		TestGame.Do("tap " + Game + "unitUiGrid/UnitSlot(Clone) OnBtnMe", "wait 3.5");
@@ -268,7 +262,7 @@ public class RuleTests : IDisposable
 	[Fact]
 	public void NeutralTowerGoesToTheSideThatWinsIt()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		CCommon.maxStage[0] = 40;	// stages 1-39 cleared already
 		Play(40);
 		TestGame.Do("wait 0.1");
@@ -290,7 +284,7 @@ public class RuleTests : IDisposable
 	[Fact]
 	public void DungeonHarderEvery15SecondsAndBossEvery200Monsters()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		TestGame.Do("tap " + Title + "BtnDungeonMode OnDungeonModeBtn", "tap " + UI + "LobbyUI(Clone)/BtnStart OnGameStartBtn", "wait 14.9");
 		Assert.Equal(new[] { 40, 50, 1 }, new[] { CCommon.curStageData.maxMonster, CCommon.curStageData.monsterLevel, CCommon.curStage });
 		TestGame.Do("wait 0.2");
@@ -317,7 +311,7 @@ public class RuleTests : IDisposable
 	{
 		string slot = "tap " + Game + "unitUiGrid/UnitSlot(Clone)", mage = slot + "[7] OnBtnMe", knight = slot + " OnBtnMe", archer = slot + "[1] OnBtnMe";
 		Func<string, bool> shown = path => TestGame.Do("show " + UI).Contains(Game + path + " ");
-		ToTitle();
+		TestGame.ToTitle();
 		Play(1);
 		CCommon.curGem = 4;	// the rest spent elsewhere
 		TestGame.Do("wait 0.1", slot + "[7]/upBtn OnUpgradeBtn", slot + "[1]/upBtn OnUpgradeBtn", "tap " + Game + "skillBtnListSlot_0 OnBtnMe", "wait 0.1");
@@ -347,7 +341,7 @@ public class RuleTests : IDisposable
 	[Fact]
 	public void BackKeyOnTitleAsksAndNoKeepsPlaying()
 	{
-		ToTitle();
+		TestGame.ToTitle();
 		int dialogs = AndroidDialog.openDialogs.Count, log = Debug.history.Count;
 		TestGame.Do("key Escape");
 		Assert.Equal(dialogs + 1, AndroidDialog.openDialogs.Count);

@@ -20,6 +20,13 @@ public static class TestGame
 		GameHost.Boot();
 	}
 
+	// a fresh save through the warning screen and the intro to the title (the king's gift popup started)
+	public static void ToTitle()
+	{
+		Boot();
+		Do("tap UI Root/Camera/WarningUI(Clone) OnTouchScreen", "tap UI Root/Camera/IntroUI(Clone)/BtnSkip OnSkipBtn", "wait 0.1");
+	}
+
 	// runs the commands one after another; fails on a line the host cannot do
 	public static string Do(params string[] lines)
 	{
