@@ -20,7 +20,6 @@ public class JobTests
 		return Debug.history.Skip(n).ToArray();
 	}
 
-
 	// the day's discount popup shows at most once a day per type: closed when it is there
 	static void CloseDcPop()
 	{
