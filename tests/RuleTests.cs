@@ -14,7 +14,6 @@ public class RuleTests : IDisposable
 
 	const string UI = "UI Root/Camera/", Title = UI + "TitleUI(Clone)/", Map = UI + "MiniMapUI(Clone)/", Game = UI + "GameUI(Clone)/";
 
-
 	// title → stage select (difficulty tab) → the stage's button
 	static void Play(int stage, string tab = "OnDifficultyEasyBtn")
 	{
