@@ -127,7 +127,8 @@ public class CUnit : MonoBehaviour
 			{
 				float dist = Mathf.Abs( list[i].transform.position.x - position.x );
 				
-				if( dist < best && list[i].GetComponent<Collider2D>() != null )
+				// a neutral tower is fought for once its Start has made it neutral
+				if( dist < best && list[i].GetComponent<Collider2D>() != null && ( n == 0 || list[i].GetComponent<CTower>().bNeutral ) )
 				{
 					best = dist;
 					found = list[i];
