@@ -266,7 +266,7 @@ public class RuleTests : IDisposable
 		Play(40);
 		TestGame.Do("wait 0.1");
 		GameObject tower = GameObject.Find("NeutralTowerArcher(Clone)");
-		Func<string> sides = () => tower.tag + " " + LayerMask.LayerToName(tower.layer) + " " + string.Join("", Enumerable.Range(0, 3).Select(i => tower.transform.FindChild("tower_" + i).gameObject.activeSelf ? i.ToString() : ""));
+		Func<string> sides = () => tower.tag + " " + new[] { "Default", "Player", "Monster" }.First(n => LayerMask.NameToLayer(n) == tower.layer) + " " + string.Join("", Enumerable.Range(0, 3).Select(i => tower.transform.FindChild("tower_" + i).gameObject.activeSelf ? i.ToString() : ""));
 		Assert.Equal("Neutral Default 2", sides());
 		// hp starts at half of 80 + 80 * 20 * level 40 = 64080; monsters' hits lower it, heroes' raise it
 		Hit(tower.name, 10000, 1, -1);

@@ -15,7 +15,7 @@ public class AndroidDialog
 	public static List<AndroidDialog> openDialogs = new List<AndroidDialog>();
 
 	public string title;
-	Dictionary<string, Action<CEvent>> listeners = new Dictionary<string, Action<CEvent>>();
+	Action<CEvent> onComplete;
 
 	public static AndroidDialog Create(string title, string message)
 	{
@@ -26,18 +26,15 @@ public class AndroidDialog
 		return d;
 	}
 
+	// the dialog's only event is "complete"
 	public void addEventListener(string eventName, Action<CEvent> handler)
 	{
-		Action<CEvent> h;
-		listeners.TryGetValue(eventName, out h);
-		listeners[eventName] = h + handler;
+		onComplete += handler;
 	}
 
 	public void removeEventListener(string eventName, Action<CEvent> handler)
 	{
-		Action<CEvent> h;
-		if (listeners.TryGetValue(eventName, out h))
-			listeners[eventName] = h - handler;
+		onComplete -= handler;
 	}
 
 	// host: answers the newest open dialog; false when none is open
@@ -48,9 +45,7 @@ public class AndroidDialog
 		AndroidDialog d = openDialogs[openDialogs.Count - 1];
 		openDialogs.Remove(d);
 		Debug.Log("AndroidDialog: " + d.title + " answered " + result);
-		Action<CEvent> h;
-		d.listeners.TryGetValue("complete", out h);
-		foreach (Action<CEvent> f in PluginEvents.Live(h))
+		foreach (Action<CEvent> f in PluginEvents.Live(d.onComplete))
 			f(new CEvent(d, result));
 		return true;
 	}

@@ -42,8 +42,7 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 	}
 
 	// best score of each player, highest first, rank 1..count; weekly: submitted in the last 7 days; answered on the next frame.
-	// Only the local player exists, so the friends (social) list and the global one are the same.
-	public void LoadScores(string leaderboardId, int count, bool weekly, bool social, Action<GooglePlayScore[]> onLoaded)
+	public void LoadScores(string leaderboardId, int count, bool weekly, Action<GooglePlayScore[]> onLoaded)
 	{
 		Dictionary<string, long> best = new Dictionary<string, long>();
 		if (Online("load scores"))

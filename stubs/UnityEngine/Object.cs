@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Object: names, the null rule, Instantiate, Destroy, FindObjectsOfType.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -150,8 +149,8 @@ namespace UnityEngine
 			}
 		}
 
-		// What Unity serializes: primitives (not decimal), enums, strings, engine structs, Object
-		// references, arrays and lists of those, [Serializable] classes and structs.
+		// What Unity serializes, of what the prefab scripts have: primitives, enums, strings, engine
+		// structs, Object references and one-dimensional arrays of those.
 		static bool CopyValue(object v, Type type, Dictionary<Object, Object> map, out object result)
 		{
 			result = v;
@@ -164,52 +163,25 @@ namespace UnityEngine
 			}
 			if (type.IsPrimitive || type.IsEnum || type == typeof(string))
 				return true;
-			Type et = Element(type);
-			if (et != null)
+			if (type.IsArray)
 			{
-				if (!IsSerializable(et))
+				Type et = type.GetElementType();
+				object dummy;
+				if (type.GetArrayRank() != 1 || et.IsArray || !CopyValue(null, et, null, out dummy))
 					return false;
 				if (v == null)
 					return true;
-				IList from = (IList)v, n = type.IsArray ? Array.CreateInstance(et, from.Count) : (IList)Activator.CreateInstance(type);
-				for (int i = 0; i < from.Count; i++)
+				Array from = (Array)v, n = Array.CreateInstance(et, from.Length);
+				for (int i = 0; i < from.Length; i++)
 				{
 					object e;
-					CopyValue(from[i], et, map, out e);
-					if (type.IsArray)
-						n[i] = e;
-					else
-						n.Add(e);
+					CopyValue(from.GetValue(i), et, map, out e);
+					n.SetValue(e, i);
 				}
 				result = n;
 				return true;
 			}
-			if (type.Namespace == "UnityEngine" && type.IsValueType)
-				return true;
-			if (type.Namespace != null && type.Namespace.StartsWith("System"))
-				return false;
-			if (!type.IsDefined(typeof(SerializableAttribute), false) || type.IsAbstract)
-				return false;
-			if (v == null)
-				return true;
-			result = Activator.CreateInstance(type, true);
-			CopyFields(v, result, type, map);
-			return true;
-		}
-
-		// The element type of a one-dimensional array or a List<>; null for any other type.
-		static Type Element(Type type)
-		{
-			if (type.IsArray)
-				return type.GetArrayRank() == 1 ? type.GetElementType() : null;
-			return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
-		}
-
-		// Unity serializes no array or list of arrays or lists.
-		static bool IsSerializable(Type t)
-		{
-			object dummy;
-			return Element(t) == null && !t.IsArray && CopyValue(null, t, null, out dummy);
+			return type.Namespace == "UnityEngine" && type.IsValueType;
 		}
 	}
 }

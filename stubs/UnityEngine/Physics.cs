@@ -27,12 +27,6 @@ namespace UnityEngine
 			Physics2D.Load();
 			return Array.IndexOf(Physics2D.names, layerName);
 		}
-
-		public static string LayerToName(int layer)
-		{
-			Physics2D.Load();
-			return layer >= 0 && layer < 32 ? Physics2D.names[layer] ?? "" : "";
-		}
 	}
 
 	// Lines of the settings file: "layer NUMBER NAME" and "touch NAME NAME".

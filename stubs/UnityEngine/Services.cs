@@ -101,7 +101,7 @@ namespace UnityEngine
 			string folder = path.Trim('/') + "/";
 			List<T> found = new List<T>();
 			foreach (KeyValuePair<string, Object> a in assets)
-				if (a.Value is T && (Same(a.Key, path) || folder == "/" || a.Key.Trim('/').StartsWith(folder, StringComparison.OrdinalIgnoreCase)))
+				if (a.Value is T && (Same(a.Key, path) || a.Key.Trim('/').StartsWith(folder, StringComparison.OrdinalIgnoreCase)))
 					found.Add((T)a.Value);
 			return found.ToArray();
 		}
@@ -131,7 +131,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
 		public static List<string> openedURLs = new List<string>();
-		public static bool quitRequested;
 
 		public static void OpenURL(string url)
 		{
@@ -141,7 +140,6 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
-			quitRequested = true;
 			Debug.Log("Application.Quit");
 		}
 	}

@@ -16,8 +16,6 @@ public class CEffectManager : Singleton<CEffectManager>
 		
 		GameObject obj = (GameObject)Instantiate( res, pos, Quaternion.identity );
 		obj.transform.localScale = scale;
-		if( parent != null )
-			obj.transform.parent = parent;
 		
 		Destroy( obj, time );
 	}

@@ -32,13 +32,7 @@ public static class CGameCenter
 		connection.UnlockAchievement(achievement.ToString());
 	}
 
-	// steps (Android)
-	public static void IncreaseAchievement(enumAchievement achievement, int steps)
-	{
-		IncreaseAchievement(achievement, (float)steps);
-	}
-
-	// percent (iOS)
+	// steps (Android) or percent (iOS)
 	public static void IncreaseAchievement(enumAchievement achievement, float amount)
 	{
 		connection.IncrementAchievement(achievement.ToString(), amount);
@@ -62,8 +56,7 @@ public static class CGameCenter
 	// UpdateScoresDisaplay is raised when the scores are loaded
 	public static void GetScores(int count, enumGameCenterLeaderboardTimeSpan timeSpan, enumGameCenterLeaderboardCollectionType collection)
 	{
-		connection.LoadScores(leaderboardId, count, timeSpan == enumGameCenterLeaderboardTimeSpan.week,
-			collection != enumGameCenterLeaderboardCollectionType.global, OnScoresLoaded);
+		connection.LoadScores(leaderboardId, count, timeSpan == enumGameCenterLeaderboardTimeSpan.week, OnScoresLoaded);
 	}
 
 	static void OnScoresLoaded(GooglePlayScore[] loaded)
