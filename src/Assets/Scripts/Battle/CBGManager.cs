@@ -14,7 +14,6 @@ public class CBGManager : Singleton<CBGManager>
 		if( bg != null )
 			Destroy( bg );
 		
-		Object res = Resources.Load( path );
-		bg = res != null ? (GameObject)Instantiate( res ) : null;
+		bg = (GameObject)Instantiate( Resources.Load( path ) );
 	}
 }

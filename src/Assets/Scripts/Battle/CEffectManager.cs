@@ -10,11 +10,7 @@ public class CEffectManager : Singleton<CEffectManager>
 	// effect prefabs are Resources "effect/eftPrefab_<name>", shown for time seconds
 	public void CreateEffect( enumEffect effect, Vector3 pos, Vector3 scale, float time, Transform parent = null )
 	{
-		Object res = Resources.Load( "effect/eftPrefab_" + effect );
-		if( res == null )
-			return;
-		
-		GameObject obj = (GameObject)Instantiate( res, pos, Quaternion.identity );
+		GameObject obj = (GameObject)Instantiate( Resources.Load( "effect/eftPrefab_" + effect ), pos, Quaternion.identity );
 		obj.transform.localScale = scale;
 		
 		Destroy( obj, time );

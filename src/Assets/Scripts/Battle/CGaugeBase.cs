@@ -5,9 +5,6 @@ public class CGaugeBase : MonoBehaviour
 {
 	public void UpdateGauge( float rate )
 	{
-		if( transform.childCount == 0 )
-			return;
-		
 		Transform bar = transform.GetChild( 0 );
 		Vector3 scale = bar.localScale;
 		scale.x = Mathf.Clamp01( rate );

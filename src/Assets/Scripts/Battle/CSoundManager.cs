@@ -10,10 +10,6 @@ public class CSoundManager : Singleton<CSoundManager>
 	// sound prefabs are Resources "Sound/sfxPrefab_<name>", kept for time seconds
 	public void Create( enumSound sound, Vector3 pos, float time )
 	{
-		Object res = Resources.Load( "Sound/sfxPrefab_" + sound );
-		if( res == null )
-			return;
-		
-		Destroy( Instantiate( res, pos, Quaternion.identity ), time );
+		Destroy( Instantiate( Resources.Load( "Sound/sfxPrefab_" + sound ), pos, Quaternion.identity ), time );
 	}
 }

@@ -16,8 +16,7 @@ public class CTower : MonoBehaviour
 	
 	protected virtual void Start ()
 	{
-		if( transform.childCount > 0 )
-			gauge = transform.GetChild( 0 ).gameObject.GetComponent<CGaugeBase>();
+		gauge = transform.GetChild( 0 ).gameObject.GetComponent<CGaugeBase>();
 		
 		direction = gameObject.tag == "Player" ? 1f : -1f;
 		Recalc();
@@ -75,8 +74,7 @@ public class CTower : MonoBehaviour
 			CEffectManager.instance.CreateEffect( enumEffect.destroyBuilding, transform.position, new Vector3( 4f,4f,4f ), 1.5f );
 		}
 		
-		if( gauge != null )
-			gauge.UpdateGauge( (float)(hp/maxHp) );
+		gauge.UpdateGauge( (float)(hp/maxHp) );
 	}
 	
 	// a bullet hurts half; a cannon blast hands the same data to every target, so it is given back unchanged

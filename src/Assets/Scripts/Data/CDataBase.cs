@@ -47,12 +47,6 @@ public static class CDataBase
 		List<string[]> rows = new List<string[]>();
 
 		TextAsset asset = (TextAsset)Resources.Load(path);
-		if (asset == null)
-		{
-			Debug.LogError("DataBase : no " + path);
-			return rows;
-		}
-
 		foreach (string line in asset.text.Split('\n'))
 		{
 			string l = line.TrimEnd('\r');
@@ -70,12 +64,7 @@ public static class CDataBase
 	// the text in CCommon.language
 	public static string getText(int code)
 	{
-		string[] row;
-		if (!textList.TryGetValue(code, out row)) return string.Empty;
-
-		int idx = (int)CCommon.language + 1;
-		if (idx < 1 || idx >= row.Length) idx = (int)enumLanguage.english + 1;
-		return row[idx];
+		return textList[code][(int)CCommon.language + 1];
 	}
 
 	// a new copy of the wave (1..120)
