@@ -36,7 +36,7 @@ public static class GameHost
 			case "":
 				return "";
 			case "wait":
-				if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || !float.IsFinite(seconds))
+				if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
 					return "error: wait SECONDS";
 				UnityHost.Run(seconds);
 				return "";
@@ -62,26 +62,25 @@ public static class GameHost
 				UnityHost.Step(Frame);
 				return "";
 		}
-		return cmd.StartsWith("#") ? "" : "error: unknown command " + cmd;
+		return "error: unknown command " + cmd;
 	}
 
-	// a named value of that enum (not a number that names none)
+	// a value of that enum
 	static bool Parse<T>(string s, out T value) where T : struct, Enum
 	{
-		return Enum.TryParse(s, true, out value) && Enum.IsDefined(value);
+		return Enum.TryParse(s, true, out value);
 	}
 
 	// What a wired NGUI button does: the touched object is hovered, the method goes to the nearest object
-	// from it upward that has a script with it; a disabled button takes no touch, a toggle turns on (or over). The path may hold spaces (or be quoted); then the method, an argument.
+	// from it upward that has a script with it; a disabled button takes no touch, a toggle turns on (or over). The path may hold spaces; then the method, an argument.
 	static string Tap(string rest)
 	{
-		Match q = Regex.Match(rest, "^\"([^\"]*)\"\\s*(.*)$");
-		List<string> w = (q.Success ? q.Groups[2].Value : rest).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+		List<string> w = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ToList();
 		for (int n = 1; n <= 2 && n <= w.Count; n++)
 		{
-			string path = q.Success ? q.Groups[1].Value : string.Join(" ", w.Take(w.Count - n));
+			string path = string.Join(" ", w.Take(w.Count - n));
 			GameObject go = Find(path);
-			if (go == null || (q.Success && w.Count != n))
+			if (go == null)
 				continue;
 			string method = w[w.Count - n];
 			UIButton button = go.GetComponent<UIButton>();
@@ -115,7 +114,7 @@ public static class GameHost
 		bool b;
 		if (int.TryParse(s, out i))
 			return i;
-		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f) && float.IsFinite(f))
+		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
 			return f;
 		return bool.TryParse(s, out b) ? (object)b : s;
 	}
@@ -139,9 +138,7 @@ public static class GameHost
 		{
 			Match m = Regex.Match(part, @"^(.*?)(?:\[(\d+)\])?$");
 			string name = m.Groups[1].Value;
-			int k = 0;
-			if (m.Groups[2].Success && !int.TryParse(m.Groups[2].Value, out k))
-				return null;
+			int k = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0;
 			if (t == null)
 			{
 				GameObject r = GameObject.Find(name);

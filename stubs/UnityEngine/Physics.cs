@@ -50,8 +50,6 @@ namespace UnityEngine
 				else if (w.Length == 3 && w[0] == "touch")
 				{
 					int a = Array.IndexOf(names, w[1]), b = Array.IndexOf(names, w[2]);
-					if (a < 0 || b < 0)
-						throw new InvalidDataException("Physics2D.txt: unknown layer in " + raw);
 					touch[a, b] = touch[b, a] = true;
 				}
 			}

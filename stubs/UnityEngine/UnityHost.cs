@@ -168,7 +168,7 @@ namespace UnityEngine
 			invokes.RemoveAll(i => i.cancelled);
 		}
 
-		// The most derived method of that name, public or not, taking at most one argument (not a generic one).
+		// The most derived method of that name, public or not, taking at most one argument.
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
 			Dictionary<string, MethodInfo> known;
@@ -179,7 +179,7 @@ namespace UnityEngine
 				return found;
 			for (Type t = type; found == null && t != null; t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1 && (found == null || m.GetParameters().Length == 0))
+					if (m.Name == name && m.GetParameters().Length <= 1 && (found == null || m.GetParameters().Length == 0))
 						found = m;
 			return known[name] = found;
 		}
@@ -206,19 +206,12 @@ namespace UnityEngine
 			m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
 		}
 
-		// A number as another number type; null when either is not a number or the value does not fit.
+		// A number as another number type; null when either is not a number.
 		static object ToNumber(object value, Type type)
 		{
 			if (!Number(value.GetType()) || !Number(type))
 				return null;
-			try
-			{
-				return Convert.ChangeType(value, type);
-			}
-			catch (OverflowException)
-			{
-				return null;
-			}
+			return Convert.ChangeType(value, type);
 		}
 
 		static bool Number(Type t)
