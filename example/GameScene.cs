@@ -96,7 +96,7 @@ public static class GameScene
 	// monster groups of Prefabs/EnemyGroup: the letter before "_" is the kind (N, B ranged, D, E, H healer)
 	static readonly string[] Groups =
 	{
-		"1 N_slime_blue N_slime_red N_slime_green",
+		"1 N_slime_blue N_slime_red",
 		"2 N_goblin N_goblin_club B_goblin_archer D_goblin_shield",
 		"3 N_skeleton D_skeleton_knight B_skeleton_archer H_skeleton_priest",
 		"4 N_zombie D_zombie_big B_ghost E_ghoul",
