@@ -20,8 +20,14 @@ public class CObjectPool : Singleton<CObjectPool>
 			pool[prefab] = list;
 		}
 		
-		list.RemoveAll( o => o == null );
-		GameObject obj = list.Find( o => !o.activeSelf );
+		GameObject obj = null;
+		foreach( GameObject o in list.ToArray() )
+		{
+			if( o == null )
+				list.Remove( o );
+			else if( obj == null && !o.activeSelf )
+				obj = o;
+		}
 		
 		if( obj == null )
 		{

@@ -71,7 +71,8 @@ public static class CCommon
 		curGem = 5;
 		curGold = 300;
 
-		for (int i = 0; i < maxStage.Length; i++) maxStage[i] = 1;
+		for (int i = 0; i < maxStage.Length; i++)
+			maxStage[i] = 1;
 		starCollect = new int[4, 200];
 		maxDungeonScore = 0;
 
@@ -97,12 +98,14 @@ public static class CCommon
 
 		artifactList.Clear();
 
-		for (int i = 0; i < dailyQuestCur.Length; i++) dailyQuestCur[i] = 0;
+		for (int i = 0; i < dailyQuestCur.Length; i++)
+			dailyQuestCur[i] = 0;
 		dailyQuestDate = 0;
 		helpFlag[0] = 1;
 		helpFlag[1] = 1;
 		kingsGift = false;
-		for (int i = 0; i < popupDC.Length; i++) popupDC[i] = 0;
+		for (int i = 0; i < popupDC.Length; i++)
+			popupDC[i] = 0;
 		playCnt = 0;
 		lastShareTicketTime = 0;
 
@@ -121,9 +124,12 @@ public static class CCommon
 		maxFoodTime = 2.0f - 0.1f * upgrade[(int)enumUpgrade.foodGrow].level;
 		if (curMeat > maxMeat) curMeat = maxMeat;
 
-		for (int i = 0; i < upgrade.Length; i++) upgrade[i].Setting();
-		for (int i = 0; i < skill.Length; i++) skill[i].Setting();
-		for (int i = 0; i < unitList.Count; i++) unitList[i].Setting();
+		for (int i = 0; i < upgrade.Length; i++)
+			upgrade[i].Setting();
+		for (int i = 0; i < skill.Length; i++)
+			skill[i].Setting();
+		for (int i = 0; i < unitList.Count; i++)
+			unitList[i].Setting();
 	}
 
 	public static void IncDailyQuest(int idx)
@@ -176,24 +182,32 @@ public static class CCommon
 			PlayerPrefs.SetInt("maxStage" + i, maxStage[i]);
 
 			char[] stars = new char[starCollect.GetLength(1)];
-			for (int j = 0; j < stars.Length; j++) stars[j] = (char)('0' + starCollect[i, j]);
+			for (int j = 0; j < stars.Length; j++)
+				stars[j] = (char)('0' + starCollect[i, j]);
 			PlayerPrefs.SetString("star" + i, new string(stars));
 		}
 		PlayerPrefs.SetInt("maxDungeonScore", maxDungeonScore);
 
-		for (int i = 0; i < unitList.Count; i++) PlayerPrefs.SetInt("unit" + i, unitList[i].level);
-		for (int i = 0; i < skill.Length; i++) PlayerPrefs.SetInt("skill" + i, skill[i].level);
-		for (int i = 0; i < upgrade.Length; i++) PlayerPrefs.SetInt("upgrade" + i, upgrade[i].level);
+		for (int i = 0; i < unitList.Count; i++)
+			PlayerPrefs.SetInt("unit" + i, unitList[i].level);
+		for (int i = 0; i < skill.Length; i++)
+			PlayerPrefs.SetInt("skill" + i, skill[i].level);
+		for (int i = 0; i < upgrade.Length; i++)
+			PlayerPrefs.SetInt("upgrade" + i, upgrade[i].level);
 
 		string artifacts = string.Empty;
-		foreach (CArtifact item in artifactList) artifacts += item.id + ":" + item.level + ",";
+		foreach (CArtifact item in artifactList)
+			artifacts += item.id + ":" + item.level + ",";
 		PlayerPrefs.SetString("artifact", artifacts);
 
-		for (int i = 0; i < dailyQuestCur.Length; i++) PlayerPrefs.SetInt("dailyQuest" + i, dailyQuestCur[i]);
+		for (int i = 0; i < dailyQuestCur.Length; i++)
+			PlayerPrefs.SetInt("dailyQuest" + i, dailyQuestCur[i]);
 		PlayerPrefs.SetInt("dailyQuestDate", dailyQuestDate);
-		for (int i = 0; i < helpFlag.Length; i++) PlayerPrefs.SetInt("help" + i, helpFlag[i]);
+		for (int i = 0; i < helpFlag.Length; i++)
+			PlayerPrefs.SetInt("help" + i, helpFlag[i]);
 		PlayerPrefs.SetInt("kingsGift", kingsGift ? 1 : 0);
-		for (int i = 0; i < popupDC.Length; i++) PlayerPrefs.SetInt("popupDC" + i, popupDC[i]);
+		for (int i = 0; i < popupDC.Length; i++)
+			PlayerPrefs.SetInt("popupDC" + i, popupDC[i]);
 		PlayerPrefs.SetInt("playCnt", playCnt);
 		PlayerPrefs.SetString("sharetime", lastShareTicketTime.ToString());
 
@@ -211,13 +225,17 @@ public static class CCommon
 			maxStage[i] = PlayerPrefs.GetInt("maxStage" + i, maxStage[i]);
 
 			string stars = PlayerPrefs.GetString("star" + i, string.Empty);
-			for (int j = 0; j < stars.Length && j < starCollect.GetLength(1); j++) starCollect[i, j] = stars[j] - '0';
+			for (int j = 0; j < stars.Length && j < starCollect.GetLength(1); j++)
+				starCollect[i, j] = stars[j] - '0';
 		}
 		maxDungeonScore = PlayerPrefs.GetInt("maxDungeonScore", maxDungeonScore);
 
-		for (int i = 0; i < unitList.Count; i++) unitList[i].level = PlayerPrefs.GetInt("unit" + i, unitList[i].level);
-		for (int i = 0; i < skill.Length; i++) skill[i].level = PlayerPrefs.GetInt("skill" + i, skill[i].level);
-		for (int i = 0; i < upgrade.Length; i++) upgrade[i].level = PlayerPrefs.GetInt("upgrade" + i, upgrade[i].level);
+		for (int i = 0; i < unitList.Count; i++)
+			unitList[i].level = PlayerPrefs.GetInt("unit" + i, unitList[i].level);
+		for (int i = 0; i < skill.Length; i++)
+			skill[i].level = PlayerPrefs.GetInt("skill" + i, skill[i].level);
+		for (int i = 0; i < upgrade.Length; i++)
+			upgrade[i].level = PlayerPrefs.GetInt("upgrade" + i, upgrade[i].level);
 
 		foreach (string pair in PlayerPrefs.GetString("artifact", string.Empty).Split(','))
 		{
@@ -230,11 +248,14 @@ public static class CCommon
 			artifactList.Add(item);
 		}
 
-		for (int i = 0; i < dailyQuestCur.Length; i++) dailyQuestCur[i] = PlayerPrefs.GetInt("dailyQuest" + i, dailyQuestCur[i]);
+		for (int i = 0; i < dailyQuestCur.Length; i++)
+			dailyQuestCur[i] = PlayerPrefs.GetInt("dailyQuest" + i, dailyQuestCur[i]);
 		dailyQuestDate = PlayerPrefs.GetInt("dailyQuestDate", dailyQuestDate);
-		for (int i = 0; i < helpFlag.Length; i++) helpFlag[i] = PlayerPrefs.GetInt("help" + i, helpFlag[i]);
+		for (int i = 0; i < helpFlag.Length; i++)
+			helpFlag[i] = PlayerPrefs.GetInt("help" + i, helpFlag[i]);
 		kingsGift = PlayerPrefs.GetInt("kingsGift", kingsGift ? 1 : 0) == 1;
-		for (int i = 0; i < popupDC.Length; i++) popupDC[i] = PlayerPrefs.GetInt("popupDC" + i, popupDC[i]);
+		for (int i = 0; i < popupDC.Length; i++)
+			popupDC[i] = PlayerPrefs.GetInt("popupDC" + i, popupDC[i]);
 		playCnt = PlayerPrefs.GetInt("playCnt", playCnt);
 		long.TryParse(PlayerPrefs.GetString("sharetime", "0"), out lastShareTicketTime);
 

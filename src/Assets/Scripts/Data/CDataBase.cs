@@ -16,7 +16,8 @@ public static class CDataBase
 		textList.Clear();
 		foreach (string[] row in Read("Data/text"))
 		{
-			for (int i = 1; i < row.Length; i++) row[i] = row[i].Replace("\\n", "\n");
+			for (int i = 1; i < row.Length; i++)
+				row[i] = row[i].Replace("\\n", "\n");
 			textList[int.Parse(row[0])] = row;
 		}
 
@@ -94,9 +95,21 @@ public static class CDataBase
 			int type = tower[1] - '0';
 			float x = ToFloat(tower.Substring(3));
 
-			if (tower[0] == 'p' && p < 2) { data.playerObjectType[p] = type; data.playerObjectX[p++] = x; }
-			if (tower[0] == 'm' && m < 2) { data.monsterObjectType[m] = type; data.monsterObjectX[m++] = x; }
-			if (tower[0] == 'n' && n < 2) { data.neuObjectType[n] = type; data.neuObjectX[n++] = x; }
+			if (tower[0] == 'p' && p < 2)
+			{
+				data.playerObjectType[p] = type;
+				data.playerObjectX[p++] = x;
+			}
+			if (tower[0] == 'm' && m < 2)
+			{
+				data.monsterObjectType[m] = type;
+				data.monsterObjectX[m++] = x;
+			}
+			if (tower[0] == 'n' && n < 2)
+			{
+				data.neuObjectType[n] = type;
+				data.neuObjectX[n++] = x;
+			}
 		}
 		return data;
 	}

@@ -78,7 +78,12 @@ public static class CGameCenter
 	// null past the last
 	public static CGameCenterScore GetScore(int rank)
 	{
-		return scores.Find(s => s.rank == rank);
+		foreach (CGameCenterScore s in scores)
+		{
+			if (s.rank == rank)
+				return s;
+		}
+		return null;
 	}
 
 	public static string GetPlayerNameByID(string playerId)
@@ -88,7 +93,11 @@ public static class CGameCenter
 
 	public static CGameCenterScore GetMyScore()
 	{
-		string myId = connection.playerId;
-		return scores.Find(s => s.playerId == myId);
+		foreach (CGameCenterScore s in scores)
+		{
+			if (s.playerId == connection.playerId)
+				return s;
+		}
+		return null;
 	}
 }
