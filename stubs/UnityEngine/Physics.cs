@@ -27,12 +27,6 @@ namespace UnityEngine
 			Physics2D.Load();
 			return Array.IndexOf(Physics2D.names, layerName);
 		}
-
-		public static string LayerToName(int layer)
-		{
-			Physics2D.Load();
-			return layer >= 0 && layer < 32 ? Physics2D.names[layer] ?? "" : "";
-		}
 	}
 
 	// Lines of the settings file: "layer NUMBER NAME" and "touch NAME NAME".
@@ -56,8 +50,6 @@ namespace UnityEngine
 				else if (w.Length == 3 && w[0] == "touch")
 				{
 					int a = Array.IndexOf(names, w[1]), b = Array.IndexOf(names, w[2]);
-					if (a < 0 || b < 0)
-						throw new InvalidDataException("Physics2D.txt: unknown layer in " + raw);
 					touch[a, b] = touch[b, a] = true;
 				}
 			}

@@ -16,7 +16,8 @@ public static class CDataBase
 		textList.Clear();
 		foreach (string[] row in Read("Data/text"))
 		{
-			for (int i = 1; i < row.Length; i++) row[i] = row[i].Replace("\\n", "\n");
+			for (int i = 1; i < row.Length; i++)
+				row[i] = row[i].Replace("\\n", "\n");
 			textList[int.Parse(row[0])] = row;
 		}
 
@@ -47,12 +48,6 @@ public static class CDataBase
 		List<string[]> rows = new List<string[]>();
 
 		TextAsset asset = (TextAsset)Resources.Load(path);
-		if (asset == null)
-		{
-			Debug.LogError("DataBase : no " + path);
-			return rows;
-		}
-
 		foreach (string line in asset.text.Split('\n'))
 		{
 			string l = line.TrimEnd('\r');
@@ -70,12 +65,7 @@ public static class CDataBase
 	// the text in CCommon.language
 	public static string getText(int code)
 	{
-		string[] row;
-		if (!textList.TryGetValue(code, out row)) return string.Empty;
-
-		int idx = (int)CCommon.language + 1;
-		if (idx < 1 || idx >= row.Length) idx = (int)enumLanguage.english + 1;
-		return row[idx];
+		return textList[code][(int)CCommon.language + 1];
 	}
 
 	// a new copy of the wave (1..120)
@@ -105,9 +95,21 @@ public static class CDataBase
 			int type = tower[1] - '0';
 			float x = ToFloat(tower.Substring(3));
 
-			if (tower[0] == 'p' && p < 2) { data.playerObjectType[p] = type; data.playerObjectX[p++] = x; }
-			if (tower[0] == 'm' && m < 2) { data.monsterObjectType[m] = type; data.monsterObjectX[m++] = x; }
-			if (tower[0] == 'n' && n < 2) { data.neuObjectType[n] = type; data.neuObjectX[n++] = x; }
+			if (tower[0] == 'p' && p < 2)
+			{
+				data.playerObjectType[p] = type;
+				data.playerObjectX[p++] = x;
+			}
+			if (tower[0] == 'm' && m < 2)
+			{
+				data.monsterObjectType[m] = type;
+				data.monsterObjectX[m++] = x;
+			}
+			if (tower[0] == 'n' && n < 2)
+			{
+				data.neuObjectType[n] = type;
+				data.neuObjectX[n++] = x;
+			}
 		}
 		return data;
 	}

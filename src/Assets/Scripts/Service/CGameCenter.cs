@@ -32,13 +32,7 @@ public static class CGameCenter
 		connection.UnlockAchievement(achievement.ToString());
 	}
 
-	// steps (Android)
-	public static void IncreaseAchievement(enumAchievement achievement, int steps)
-	{
-		IncreaseAchievement(achievement, (float)steps);
-	}
-
-	// percent (iOS)
+	// steps (Android) or percent (iOS)
 	public static void IncreaseAchievement(enumAchievement achievement, float amount)
 	{
 		connection.IncrementAchievement(achievement.ToString(), amount);
@@ -62,8 +56,7 @@ public static class CGameCenter
 	// UpdateScoresDisaplay is raised when the scores are loaded
 	public static void GetScores(int count, enumGameCenterLeaderboardTimeSpan timeSpan, enumGameCenterLeaderboardCollectionType collection)
 	{
-		connection.LoadScores(leaderboardId, count, timeSpan == enumGameCenterLeaderboardTimeSpan.week,
-			collection != enumGameCenterLeaderboardCollectionType.global, OnScoresLoaded);
+		connection.LoadScores(leaderboardId, count, timeSpan == enumGameCenterLeaderboardTimeSpan.week, OnScoresLoaded);
 	}
 
 	static void OnScoresLoaded(GooglePlayScore[] loaded)
@@ -85,7 +78,12 @@ public static class CGameCenter
 	// null past the last
 	public static CGameCenterScore GetScore(int rank)
 	{
-		return scores.Find(s => s.rank == rank);
+		foreach (CGameCenterScore s in scores)
+		{
+			if (s.rank == rank)
+				return s;
+		}
+		return null;
 	}
 
 	public static string GetPlayerNameByID(string playerId)
@@ -95,7 +93,11 @@ public static class CGameCenter
 
 	public static CGameCenterScore GetMyScore()
 	{
-		string myId = connection.playerId;
-		return scores.Find(s => s.playerId == myId);
+		foreach (CGameCenterScore s in scores)
+		{
+			if (s.playerId == connection.playerId)
+				return s;
+		}
+		return null;
 	}
 }
