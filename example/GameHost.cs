@@ -23,7 +23,7 @@ public static class GameHost
 	static readonly Dictionary<string, Type[]> receivers = new Dictionary<string, Type[]>();
 
 	// One command; returns what it shows ("" for nothing) or "error: ..." for a line it cannot do.
-	//   wait SECONDS | tap PATH METHOD [ARG] | key KEYCODE | show [PATH] | restart | answer YES|NO
+	//   wait SECONDS | tap PATH METHOD [ARG] | key KEYCODE | drag FROM_X TO_X | show [PATH] | restart | answer YES|NO
 	public static string Execute(string line)
 	{
 		line = line.Trim();
@@ -48,6 +48,8 @@ public static class GameHost
 				Input.PressKey(key);
 				UnityHost.Step(Frame);
 				return "";
+			case "drag":
+				return Drag(rest);
 			case "show":
 				return Show(rest.Length > 0 ? rest : "UI Root");
 			case "restart":
@@ -63,6 +65,23 @@ public static class GameHost
 				return "";
 		}
 		return "error: unknown command " + cmd;
+	}
+
+	// A finger drawn across the field (nothing hovered): down at FROM_X, a held frame at TO_X, up; shows the camera's x.
+	static string Drag(string rest)
+	{
+		string[] w = rest.Split(' ');
+		float from, to;
+		if (w.Length != 2 || !float.TryParse(w[0], NumberStyles.Float, CultureInfo.InvariantCulture, out from) || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out to))
+			return "error: drag FROM_X TO_X";
+		UICamera.hoveredObject = null;
+		Input.PressMouse(0, new Vector3(from, Screen.height / 2f, 0));
+		UnityHost.Step(Frame);
+		Input.MoveMouse(new Vector3(to, Screen.height / 2f, 0));
+		UnityHost.Step(Frame);
+		Input.ReleaseMouse(0, new Vector3(to, Screen.height / 2f, 0));
+		UnityHost.Step(Frame);
+		return "camera x " + Camera.main.transform.position.x.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 
 	// a value of that enum

@@ -111,7 +111,7 @@ public static class GameScene
 
 	static readonly Dictionary<char, string> Kinds = new Dictionary<char, string>
 	{
-		{ 'N', "speed=0.5" }, { 'D', "speed=0.35" }, { 'E', "speed=0.45" }, { 'B', "speed=0.4 multi=0.8 bullet=@" }, { 'H', "speed=0.4 multi=0.8 unitClass=healer" },
+		{ 'N', "speed=0.5" }, { 'D', "speed=0.35" }, { 'E', "speed=0.45" }, { 'B', "speed=0.4 bullet=@" }, { 'H', "speed=0.4 unitClass=healer" },
 	};
 
 	static readonly string[] Bosses = { "giant_slime GiantSlime", "beast_master BeastMaster", "lich Lich", "lizardman LizardKing", "darkarmor DarkArmor", "orcking OrcBoss" };
@@ -158,6 +158,9 @@ public static class GameScene
 			Prefab("mini_" + n, ".:UISprite(spriteName=mini_" + n + ")", false);
 		for (int i = 0; i < Prefabs.GetLength(0); i++)
 			Prefab(Prefabs[i, 0], Prefabs[i, 1], true);
+		// CIntro walks the servant and the heroes in from the right of the screen (x 1000, where they walk out to)
+		foreach (string n in "servant heroGroup".Split(' '))
+			((GameObject)made["IntroUI"]).transform.FindChild(n).localPosition = new Vector3(1000, 0, 0);
 		foreach (string n in "HelpUI_Ko HelpUI_En EftPrefab_NewWave".Split(' '))
 			Res("UI/Prefabs/" + n, made[n]);
 

@@ -150,41 +150,52 @@ namespace UnityEngine
 		Escape = 27
 	}
 
-	// The host presses a key or a mouse button for the next frame only.
+	// The host presses a key for the next frame only; a mouse button goes down in one frame and up in a later one.
 	public static class Input
 	{
 		static HashSet<KeyCode> keysNext = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
-		static HashSet<int> buttonsNext = new HashSet<int>(), buttons = new HashSet<int>();
+		static HashSet<int> downNext = new HashSet<int>(), down = new HashSet<int>(), upNext = new HashSet<int>(), up = new HashSet<int>();
 		static Vector3 mouseNext;
 
 		public static Vector3 mousePosition { get; private set; }
 
 		public static void PressKey(KeyCode key) { keysNext.Add(key); }
 
+		// the pointer is at that screen point from the next frame on
+		public static void MoveMouse(Vector3 screenPos) { mouseNext = screenPos; }
+
 		public static void PressMouse(int button, Vector3 screenPos)
 		{
-			buttonsNext.Add(button);
+			downNext.Add(button);
+			mouseNext = screenPos;
+		}
+
+		public static void ReleaseMouse(int button, Vector3 screenPos)
+		{
+			upNext.Add(button);
 			mouseNext = screenPos;
 		}
 
 		public static bool GetKeyUp(KeyCode key) { return keys.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return buttons.Contains(button); }
-		public static bool GetMouseButtonUp(int button) { return buttons.Contains(button); }
+		public static bool GetMouseButtonDown(int button) { return down.Contains(button); }
+		public static bool GetMouseButtonUp(int button) { return up.Contains(button); }
 
 		internal static void BeginFrame()
 		{
 			keys = keysNext;
 			keysNext = new HashSet<KeyCode>();
-			if (buttonsNext.Count > 0)
-				mousePosition = mouseNext;
-			buttons = buttonsNext;
-			buttonsNext = new HashSet<int>();
+			mousePosition = mouseNext;
+			down = downNext;
+			downNext = new HashSet<int>();
+			up = upNext;
+			upNext = new HashSet<int>();
 		}
 
 		internal static void Clear()
 		{
 			keys.Clear();
-			buttons.Clear();
+			down.Clear();
+			up.Clear();
 		}
 	}
 

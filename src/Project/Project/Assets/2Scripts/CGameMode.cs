@@ -941,6 +941,7 @@ public class CGameMode : CModeObject
 		DestroyAllMonster();
 		DestroyAllBullet();
 		DestroyAllRuins();
+		CancelInvoke("CreateBoss");
 		
 		CADManager.mode = enumBannerMode.none;
 	}
