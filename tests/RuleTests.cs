@@ -265,7 +265,7 @@ public class RuleTests : IDisposable
 		decimal hit = slime.maxHp - slime.hp, hp = slime.hp;
 		CUnit knight = GameObject.Find("Player_Knight(Clone)").GetComponent<CUnit>();
 		knight.gameObject.SendMessage("Curse", 6);
-		Rises(() => -slime.hp);
+		Rises(() => -slime.hp);	// the knight's next hit
 		Assert.InRange(hp - slime.hp, hit / 4, hit * 0.8m);
 		Assert.True(Rises(() => knight.hp));
 	}

@@ -1,5 +1,4 @@
 // The game as the start joins it, from a fresh save: the tests type the example's commands.
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
