@@ -36,7 +36,7 @@ public class CUnit : MonoBehaviour
 		{
 			decimal m = (decimal)multi;
 			damage = ( new decimal(4) + new decimal(2) * level ) * m;
-			defense = level * m;
+			defense = level;
 			hp = ( new decimal(30) + new decimal(20) * level ) * m;
 			maxHp = hp;
 		}
