@@ -93,9 +93,10 @@ public static class CGameCenter
 
 	public static CGameCenterScore GetMyScore()
 	{
+		string myId = connection.playerId;
 		foreach (CGameCenterScore s in scores)
 		{
-			if (s.playerId == connection.playerId)
+			if (s.playerId == myId)
 				return s;
 		}
 		return null;
