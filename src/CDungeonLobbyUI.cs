@@ -17,6 +17,7 @@ public class CDungeonLobbyUI : MonoBehaviour {
 	GameObject[] weekRankObj = new GameObject[25];
 
 	enumGameCenterLeaderboardTimeSpan lbTimeSpan = enumGameCenterLeaderboardTimeSpan.week;
+	enumGameCenterLeaderboardTimeSpan loadingTimeSpan;
 
 	public UILabel leaderbordTitleTxt;
 	public UILabel myRecordTitleTxt;
@@ -54,6 +55,7 @@ public class CDungeonLobbyUI : MonoBehaviour {
 
 	void GetScores(){
 		if (getScoreFlag == true) {return;}
+		loadingTimeSpan = lbTimeSpan;
 		CGameCenter.UpdateScoresDisaplay += UpdateScoresDisaplay;
 		CGameCenter.GetScores (25, lbTimeSpan, enumGameCenterLeaderboardCollectionType.global);
 		getScoreFlag = true;
@@ -62,6 +64,7 @@ public class CDungeonLobbyUI : MonoBehaviour {
 	void UpdateScoresDisaplay(){
 		CGameCenter.UpdateScoresDisaplay -= UpdateScoresDisaplay;
 		getScoreFlag = false;
+		if (loadingTimeSpan != lbTimeSpan) {GetScores (); return;}	// the tab changed while loading: load its own span
 		for (int i = 0; i < 25; i++) {
 			CGameCenterScore _score = CGameCenter.GetScore (i + 1);
 			if (_score == null ){

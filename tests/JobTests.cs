@@ -245,6 +245,20 @@ public class JobTests
 		Assert.True(PlayUntil(hurt, 30, false));
 		ToWave(11);
 		Assert.True(PlayUntil(hurt, 30, false));
+
+		// the giant slime of wave 10 eats a hero that touches it and, once digested (15 s), another
+		ToWave(10);
+		Do("tap " + UI + "GameUI(Clone) OnBuyGoldBtn");
+		Do(Enumerable.Repeat("tap " + Game + "unitUiGrid/UnitSlot(Clone)/upBtn OnUpgradeBtn", 14).ToArray());
+		System.Collections.Generic.HashSet<GameObject> eaten = new System.Collections.Generic.HashSet<GameObject>();
+		Assert.True(PlayUntil(() =>
+		{
+			GameObject slime = GameObject.Find("boss_giant_slime(Clone)");
+			for (int i = 0; slime != null && i < slime.transform.childCount; i++)
+				if (slime.transform.GetChild(i).name.StartsWith("Player_"))
+					eaten.Add(slime.transform.GetChild(i).gameObject);
+			return eaten.Count == 2;
+		}, 60, true));
 	}
 
 	[Fact]
@@ -395,6 +409,11 @@ public class JobTests
 		Assert.Equal(score, CCommon.maxDungeonScore);
 		Do("tap " + UI + "ResultUI(Clone)/BtnHome OnHomBtn", "wait 0.1");
 		Assert.Contains("gridWeek/rankingItem_1/playerNameTxt \"Player\"", Show(lobby));
+		// the all-time tab, tapped while the lobby's weekly scores still load, gets the all-time scores
+		Do("tap " + lobby + "BtnBack OnBackBtn");
+		Assert.Contains("Google Play: load all-time scores of dungeon",
+			Logged("tap " + Map + "popBg/BtnInfinity OnDifficultyInfinityBtn", "tap " + lobby + "BtnAllTime OnAllTimeRankTabBtn", "wait 0.1"));
+		Assert.Contains("gridAll/rankingItem_1/playerNameTxt \"Player\"", Show(lobby));
 	}
 
 	[Fact]

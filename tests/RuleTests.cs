@@ -289,15 +289,16 @@ public class RuleTests : IDisposable
 		GameObject tower = GameObject.Find("NeutralTowerArcher(Clone)");
 		Func<string> sides = () => tower.tag + " " + new[] { "Default", "Player", "Monster" }.First(layer => LayerMask.NameToLayer(layer) == tower.layer) + " " + string.Join("", Enumerable.Range(0, 3).Select(i => tower.transform.FindChild("tower_" + i).gameObject.activeSelf ? i.ToString() : ""));
 		Assert.Equal("Neutral Default 2", sides());
-		// hp starts at half of 80 + 80 * 20 * level 40 = 64080; monsters' hits lower it, heroes' raise it
-		Hit(tower.name, 10000, 1, -1);
-		Hit(tower.name, 40000, 1, 1);
+		// hp starts at half of 80 + 80 * 20 * level 40 = 64080; monsters' hits lower it, heroes' raise it; a hit counts
+		// 1 - 0.6 * 40 / the hitter's level of its damage, at least a tenth: a tenth at level 1, a half at level 48
+		Hit(tower.name, 100000, 1, -1);
+		Hit(tower.name, 80000, 48, 1);
 		Assert.Equal("Neutral Default 2", sides());
-		Hit(tower.name, 2100, 1, 1);
+		Hit(tower.name, 21000, 1, 1);
 		Assert.Equal("Player Player 0", sides());
-		Hit(tower.name, 64000, 1, -1);
+		Hit(tower.name, 640000, 1, -1);
 		Assert.Equal("Player Player 0", sides());
-		Hit(tower.name, 100, 1, -1);
+		Hit(tower.name, 1000, 1, -1);
 		Assert.Equal("Monster Monster 1", sides());
 	}
 

@@ -44,6 +44,7 @@ public class CBossGiantSlime : CMonster {
 		position.x -= 1 * speed * Time.smoothDeltaTime;
 		
 		summonTime -= Time.smoothDeltaTime;
+		eatTime -= Time.smoothDeltaTime;
 		if( summonTime <= 0 ){
 			summonTime = Random.Range(13f, 17f);
 			

@@ -106,13 +106,13 @@ public class CNeutralTower : CTower
 		if (bNeutral)
 		{
 			if (damageData.direction > 0f )
-				hp += damageData.damage;
+				hp += totalDamage;
 			else
-				hp -= damageData.damage;
+				hp -= totalDamage;
 		}
 		else
 		{
-			hp -= damageData.damage;
+			hp -= totalDamage;
 		}
 				
 		if( hp <= new decimal(0) || (bNeutral && hp > maxHp))

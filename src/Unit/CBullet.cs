@@ -55,11 +55,12 @@ public class CBullet : MonoBehaviour
 	
 	public void OnTriggerEnter2D(Collider2D coll)
 	{
+		decimal hitDamage = damage;
 		if( criticalRate > 0f )
 		{
 			if( Random.value < criticalRate )
 			{
-				damage *= (decimal)criticalDamage;
+				hitDamage *= (decimal)criticalDamage;
 				CEffectManager.instance.CreateEffect( enumEffect.criticalhit, coll.gameObject.transform.position, Vector3.one, 0.3f );
 			}
 		}
@@ -73,7 +74,7 @@ public class CBullet : MonoBehaviour
 			coll.gameObject.SendMessage( "Slow", damageData );
 		}
 		
-		damageData.damage = damage;
+		damageData.damage = hitDamage;
 		coll.gameObject.SendMessage( "SetDamageByBullet", damageData );
 		Destroy( gameObject );
 	}

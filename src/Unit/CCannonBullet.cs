@@ -10,6 +10,7 @@ public class CCannonBullet : MonoBehaviour
 	private float 	direction;
 	private float 	upForce;
 	private float 	forwardForce;
+	private bool 	bExploded;
 	
 	void Start () 
 	{
@@ -18,6 +19,9 @@ public class CCannonBullet : MonoBehaviour
 	void Boom()
 	{
 		//터짐
+		if( bExploded )
+			return;
+		bExploded = true;
 		GameObject[] targets;
 		if( direction > 0f )
 		{

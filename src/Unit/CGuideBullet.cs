@@ -88,16 +88,17 @@ public class CGuideBullet : MonoBehaviour
 	
 	public void OnTriggerEnter2D(Collider2D coll)
 	{
+		decimal hitDamage = damage;
 		if( criticalRate > 0f )
 		{
 			if( Random.value < criticalRate )
 			{
-				damage *= (decimal)criticalDamage;
+				hitDamage *= (decimal)criticalDamage;
 				CEffectManager.instance.CreateEffect( enumEffect.criticalhit, coll.gameObject.transform.position, Vector3.one, 0.3f );
 			}
 		}
 		
-		damageData.damage = damage;
+		damageData.damage = hitDamage;
 		damageData.level = level;
 		damageData.direction = direction;
 		coll.gameObject.SendMessage( "SetDamageByBullet", damageData );

@@ -45,6 +45,7 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 	public void LoadScores(string leaderboardId, int count, bool weekly, Action<GooglePlayScore[]> onLoaded)
 	{
 		Dictionary<string, long> best = new Dictionary<string, long>();
+		Debug.Log("Google Play: load " + (weekly ? "weekly" : "all-time") + " scores of " + leaderboardId);
 		if (Online("load scores"))
 		{
 			foreach (Tuple<string, string, long, DateTime> s in submitted)

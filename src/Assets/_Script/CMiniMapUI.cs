@@ -149,7 +149,7 @@ public class CMiniMapUI : MonoBehaviour
 	{
 		for(int i=0; i< chest.Length; i++)
 		{
-			chest[_chestNum].SetActive(false);
+			chest[i].SetActive(false);
 		}
 		chest[_chestNum].SetActive(true);
 	}

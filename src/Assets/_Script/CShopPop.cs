@@ -32,6 +32,7 @@ public class CShopPop : MonoBehaviour {
 		
 		goldTxt.text = CCommon.curGold.ToString("#,##0");
 		gemTxt.text = CCommon.curGem.ToString();
+		SetPrice(price);
 	}
 	
 	public void SetPrice(int _price)
@@ -39,7 +40,7 @@ public class CShopPop : MonoBehaviour {
 		price = _price;
 		priceTxt.text = "X"+_price;
 		
-		if(CCommon.curGem <= _price)
+		if(CCommon.curGem < _price)
 		{
 			priceTxt.color = new Color(0.8f,0,0);
 		}

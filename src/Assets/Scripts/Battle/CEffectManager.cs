@@ -11,6 +11,7 @@ public class CEffectManager : Singleton<CEffectManager>
 	public void CreateEffect( enumEffect effect, Vector3 pos, Vector3 scale, float time, Transform parent = null )
 	{
 		GameObject obj = (GameObject)Instantiate( Resources.Load( "effect/eftPrefab_" + effect ), pos, Quaternion.identity );
+		obj.transform.parent = parent;
 		obj.transform.localScale = scale;
 		
 		Destroy( obj, time );

@@ -67,7 +67,7 @@ public class CGameUI : MonoBehaviour
 	Sprite[]			heroSprSheet;
 	Sprite[]			artifactIconSheet;
 
-	Vector2				screenSize = new Vector2(Screen.width, Screen.height);
+	Vector2				screenSize;
 
 	public GameObject	buyFoodBtn;
 	public GameObject	resetSkillCoolBtn;
@@ -101,6 +101,8 @@ public class CGameUI : MonoBehaviour
 
 	void Start()
 	{
+		screenSize = new Vector2(Screen.width, Screen.height);
+
 		// ** update BGM Sound **
 		if(CCommon.isDungeonMode)
 		{

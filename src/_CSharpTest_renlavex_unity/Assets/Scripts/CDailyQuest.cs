@@ -55,6 +55,7 @@ public class CDailyQuest : MonoBehaviour {
         if(CCommon.dailyQuestDate != today)
         {
             CCommon.dailyQuestDate = today;
+            completeMissionCnt = 0;
 
             for(int i = 0; i < CCommon.dailyQuestCur.Length; i++)
             {

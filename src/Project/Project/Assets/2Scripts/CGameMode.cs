@@ -806,6 +806,9 @@ public class CGameMode : CModeObject
 
 		if (UnityEngine.Random.value < (float)(CCommon.GetArtifactValue("doublechance") / 100.0f))
 		{
+			// the first unit's shadow; the second one's follows below
+			GameObject firstShadow = (GameObject)Instantiate(this.shadowObj, new Vector3(spawnPos.x, spawnPos.y - 0.144f, spawnPos.z + 0.1f), Quaternion.identity);
+			firstShadow.transform.parent = unitObj.transform;
 			zPos = UnityEngine.Random.Range(0.8f, 1.2f);
 			spawnPos = new Vector3(playerSpawnPos.x + UnityEngine.Random.Range(-0.2f, 0.2f), zPos, zPos - 3);
 			unitObj = (GameObject)Instantiate(unitObject[(int)CCommon.unitList[idx].unitClass], spawnPos, Quaternion.identity);

@@ -42,7 +42,8 @@ public class AppangAds : MonoBehaviour {
         if(init == false)
         {
             uuid = AppangAds.GetUniqueID();
-            Nas.Plugin.Instance.init(false, "USER_DATA", handlerName);
+            Nas.Plugin.Instance.init(false, uuid, handlerName);
+            init = true;
         }
         
         Nas.Plugin.Instance.open("USER_DATA");

@@ -110,6 +110,7 @@ public class TapjoyAds : MonoBehaviour
     
     public void ShowContent()
     {
+        if(placement == null) return;   // not connected yet: no placement to request
         placement.RequestContent(); //게임씬에서 사용할 플레이스먼트를 request 한다
     }
       
