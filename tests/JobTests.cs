@@ -40,7 +40,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job01_Boot()
+	public void BootInTheSystemLanguage()
 	{
 		Application.systemLanguage = SystemLanguage.Japanese;
 		try
@@ -59,7 +59,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job02_WarningToIntroOrTitle()
+	public void WarningToIntroOrTitle()
 	{
 		Boot();
 		string[] log = Logged("wait 3.1");
@@ -72,7 +72,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job03_Intro()
+	public void Intro()
 	{
 		Boot();
 		Do("tap " + UI + "WarningUI(Clone) OnTouchScreen", "wait 2.6");
@@ -95,7 +95,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job04_Title()
+	public void TitleScreen()
 	{
 		ToTitle();
 		Assert.Contains("\"A gift from the King!", Show(UI + "StartFreeGem60(Clone)"));
@@ -115,7 +115,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job05_SignInLeaderboardAchievements()
+	public void SignInLeaderboardAchievements()
 	{
 		ToTitle();
 		Do("wait 1");
@@ -142,7 +142,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job06_StageSelect()
+	public void StageSelect()
 	{
 		ToTitle();
 		Do("tap " + Title + "BtnStageMode OnStageModeBtn");
@@ -177,7 +177,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job07_Shop()
+	public void Shop()
 	{
 		ToTitle();
 		Do("tap " + UI + "StartFreeGem60(Clone)/popWnd/BtnOk OnOkBtn", "tap " + Title + "BtnShop OnShopPopBtn");
@@ -197,7 +197,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job08_WavePlay()
+	public void WavePlay()
 	{
 		ToWave();
 		Assert.NotNull(GameObject.Find("GemStone(Clone)"));
@@ -223,7 +223,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job09_Combat()
+	public void Combat()
 	{
 		ToWave();
 		Assert.True(PlayUntil(() => GameObject.Find("SummonGate(Clone)") == null, 60, true));
@@ -262,7 +262,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job10_Spending()
+	public void Spending()
 	{
 		ToWave();
 		Do("tap " + UI + "GameUI(Clone) OnBuyGoldBtn");
@@ -296,7 +296,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job11_PauseMenu()
+	public void PauseMenu()
 	{
 		ToWave();
 		string pause = Game + "pauseUI/pausePanel/";
@@ -330,10 +330,10 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job12_WaveClear()
+	public void WaveClear()
 	{
 		ToWave();
-		// the heroes' hit, as CUnit sends it (job 9 waits for the heroes to do it)
+		// the heroes' hit, as CUnit sends it (Combat waits for the heroes to do it)
 		Do("wait 1.1");
 		Hit("SummonGate(Clone)", 100, 1);
 		Do("wait 2.1");
@@ -353,7 +353,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job13_Result()
+	public void Result()
 	{
 		ToWave();
 		string shown = Defeat(), res = UI + "ResultUI(Clone)/";
@@ -385,7 +385,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job14_Dungeon()
+	public void Dungeon()
 	{
 		ToTitle();
 		string lobby = UI + "LobbyUI(Clone)/";
@@ -417,7 +417,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job15_DailyQuests()
+	public void DailyQuests()
 	{
 		ToWave();
 		Do("tap " + Hire, "tap " + Game + "unitUiGrid/UnitSlot(Clone)/upBtn OnUpgradeBtn", "tap " + Game + "skillBtnListSlot_0 OnBtnMe");
@@ -444,7 +444,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job16_InAppPurchase()
+	public void InAppPurchase()
 	{
 		ToTitle();
 		Do("tap " + UI + "StartFreeGem60(Clone)/popWnd/BtnOk OnOkBtn", "tap " + Title + "BtnShop OnShopPopBtn");
@@ -456,7 +456,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job17_Offerwalls()
+	public void Offerwalls()
 	{
 		ToTitle();
 		int gem = CCommon.curGem;
@@ -472,7 +472,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job18_SaveAndLoad()
+	public void SaveAndLoad()
 	{
 		ToTitle();
 		Do("tap " + UI + "StartFreeGem60(Clone)/popWnd/BtnOk OnOkBtn", "tap " + Title + "enBtn SetLanguageState", "tap " + Title + "OnStateBtn setSndChangeState",
@@ -492,7 +492,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job19_WebView()
+	public void WebView()
 	{
 		ToTitle();
 		WebViewObject view = GameObject.Find("WebViewObject").GetComponent<WebViewObject>();
@@ -502,7 +502,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Job20_Achievements()
+	public void Achievements()
 	{
 		// the boss wave 10 (set up: reaching it takes long)
 		ToWave(10);
