@@ -85,7 +85,7 @@ public class CBossLich : CMonster {
 			skill = (GameObject)Instantiate(Resources.Load("effect/eftPrefab_meteor_lich"), skillPos, Quaternion.identity);
 			Destroy(skill, 2);
 			
-			damageData.damage = damage/new decimal(5);
+			damageData.damage = damage/5m;
 			damageData.level = level;
 			for( int i = 0; i < hpPlayers.Length; ++i ){
 				if( hpPlayers[i].name.StartsWith( "GemStone" ) ){

@@ -55,8 +55,8 @@ public class CBossOrcBoss : CMonster
 			
 			for( int i=0; i<cnt; i++ )
 			{
-				float sca = Random.Range( 0.8f, 1.2f );
-				Vector3 pos = new Vector3( transform.position.x + Random.Range( 0f, 1f ), sca, sca-3f );
+				float height = Random.Range( 0.8f, 1.2f );
+				Vector3 pos = new Vector3( transform.position.x + Random.Range( 0f, 1f ), height, height-3f );
 				Instantiate( res[Random.Range( 0, res.Count )], pos, Quaternion.identity );
 			}
 		}
@@ -105,25 +105,25 @@ public class CBossOrcBoss : CMonster
 	
 	protected override void SetDamageByBullet(CDamageData damageData)
 	{
-		damageData.damage /= new decimal(20)/new decimal(10);
+		damageData.damage /= 2m;
 		SetDamage( damageData );
 	}
 	
 	protected override void Tornado(CDamageData dd)
 	{
-		dd.damage /= new decimal(2);
+		dd.damage /= 2m;
 		base.Tornado( dd );
 	}
 	
 	protected override void Frozen(CDamageData dd)
 	{
-		dd.damage /= new decimal(2);
+		dd.damage /= 2m;
 		base.Frozen( dd );
 	}
 	
 	protected override void Slow(CDamageData dd)
 	{
-		dd.damage /= new decimal(2);
+		dd.damage /= 2m;
 		base.Slow( dd );
 	}
 	

@@ -8,7 +8,7 @@ public class CGemStone : MonoBehaviour
 	
 	void Start () 
 	{
-		hp = new decimal(100) + new decimal(100) * ((decimal)CCommon.upgrade[3].level * new decimal(10));
+		hp = 100m + 100m * ((decimal)CCommon.upgrade[(int)enumUpgrade.baseUp].level * 10m);
 		maxHp = hp;
 		
 		Debug.Log( "GEMSTONE HP = " + hp );
@@ -21,12 +21,12 @@ public class CGemStone : MonoBehaviour
 	
 	void SetDamage( CDamageData damageData )
 	{
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 			return;
 		
 		hp -= damageData.damage;
 		
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 		{
 			Destroy( gameObject );
 			CGameMode.instance.GameOver();
@@ -38,7 +38,7 @@ public class CGemStone : MonoBehaviour
 	
 	void SetDamageByBullet(CDamageData damageData)
 	{
-		damageData.damage /= new decimal(20)/new decimal(10);
+		damageData.damage /= 2m;
 		SetDamage( damageData );
 	}
 	
@@ -48,7 +48,7 @@ public class CGemStone : MonoBehaviour
 	
 	void Recalc()
 	{
-		decimal newMaxHp = new decimal(100) + new decimal(100) * ((decimal)CCommon.upgrade[3].level * new decimal(10));
+		decimal newMaxHp = 100m + 100m * ((decimal)CCommon.upgrade[(int)enumUpgrade.baseUp].level * 10m);
 		decimal rate = newMaxHp / maxHp;
 		maxHp = newMaxHp;
 		hp *= rate;

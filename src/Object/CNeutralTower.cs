@@ -21,7 +21,7 @@ public class CNeutralTower : CTower
 		gauge = child[3].GetComponent<CGaugeBase>();
 		neutralGauge = child[4].GetComponent<CGaugeBase>();
 		
-		hp = maxHp / new decimal(2);
+		hp = maxHp / 2m;
 		
 		child[3].SetActive(false);
 		child[5].SetActive(false);
@@ -91,17 +91,17 @@ public class CNeutralTower : CTower
 	
 	protected override void SetDamage( CDamageData damageData )
 	{
-		decimal cut = damageData.level * new decimal(100)/new decimal(10);
-		decimal reduceDamage = new decimal(10)/new decimal(10) - new decimal(6) * CCommon.curStageData.monsterLevel / cut;
-		if(reduceDamage < new decimal(1)/new decimal(10))
-			reduceDamage = new decimal(1)/new decimal(10);
-		if(reduceDamage > new decimal(10)/new decimal(10))
-			reduceDamage = new decimal(10)/new decimal(10);
+		decimal cut = damageData.level * 100m/10m;
+		decimal reduceDamage = 1m - 6m * CCommon.curStageData.monsterLevel / cut;
+		if(reduceDamage < 0.1m)
+			reduceDamage = 0.1m;
+		if(reduceDamage > 1m)
+			reduceDamage = 1m;
 		
 		decimal totalDamage = damageData.damage*reduceDamage;
 		
-		if(totalDamage <= new decimal(0))
-			totalDamage = new decimal(1);
+		if(totalDamage <= 0m)
+			totalDamage = 1m;
 			
 		if (bNeutral)
 		{
@@ -115,7 +115,7 @@ public class CNeutralTower : CTower
 			hp -= totalDamage;
 		}
 				
-		if( hp <= new decimal(0) || (bNeutral && hp > maxHp))
+		if( hp <= 0m || (bNeutral && hp > maxHp))
 		{
 			bNeutral = false;
 			direction = damageData.direction;
@@ -161,6 +161,6 @@ public class CNeutralTower : CTower
 			child[1].SetActive(true);
 		}
 		
-		hp = new decimal(80) + new decimal(80) * ( new decimal(20) * CCommon.curStageData.monsterLevel );
+		hp = 80m + 80m * ( 20m * CCommon.curStageData.monsterLevel );
 	}
 }

@@ -9,7 +9,7 @@ public class CSummonGate : MonoBehaviour
 	
 	void Start () 
 	{
-		hp = new decimal(100);
+		hp = 100m;
 		decimal factor = (decimal)CCommon.curStage;
 		hp *= factor;
 		maxHp = hp;
@@ -35,7 +35,7 @@ public class CSummonGate : MonoBehaviour
 	
 	void SetDamage( CDamageData damageData )
 	{
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 			return;
 		
 		if(CCommon.isDungeonMode)
@@ -47,7 +47,7 @@ public class CSummonGate : MonoBehaviour
 		
 		hp -= damageData.damage;
 		
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 		{
 			Destroy( gameObject );
 			GameObject temp = (GameObject)Instantiate( Resources.Load( "Prefabs/SummonGate_ruins" ), transform.position, Quaternion.identity );	
@@ -59,7 +59,7 @@ public class CSummonGate : MonoBehaviour
 	
 	void SetDamageByBullet(CDamageData damageData)
 	{
-		damageData.damage /= new decimal(20)/new decimal(10);
+		damageData.damage /= 2m;
 		SetDamage( damageData );
 	}
 	

@@ -14,19 +14,19 @@ public class CMonster : CUnit
 		level = CCommon.curStageData.monsterLevel;
 		base.Start();
 		
-		decimal diffFactor = new decimal(10)/new decimal(10);
+		decimal diffFactor = 1m;
 		
 		if( CCommon.difficulty == enumDifficulty.normal )
 		{
-			diffFactor = new decimal(20)/new decimal(10);
+			diffFactor = 2m;
 		}
 		else if( CCommon.difficulty == enumDifficulty.hard )
 		{
-			diffFactor = new decimal(40)/new decimal(10);
+			diffFactor = 4m;
 		}
 		else if( CCommon.difficulty == enumDifficulty.challenge )
 		{
-			diffFactor = new decimal(60)/new decimal(10);
+			diffFactor = 6m;
 		}
 		
 		damage *= diffFactor;
@@ -44,12 +44,12 @@ public class CMonster : CUnit
 	
 	public override void SetDamage(CDamageData damageData)
 	{
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 			return;
 		
 		base.SetDamage( damageData );
 		
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 		{
 			CSoundManager.instance.Create( enumSound.dieMonster, transform.position, 0.5f);
 			
@@ -61,7 +61,7 @@ public class CMonster : CUnit
 				}
 				else
 				{
-					CItemManager.instance.CreateGold( transform.position, CCommon.goldDrop * new decimal(10) );
+					CItemManager.instance.CreateGold( transform.position, CCommon.goldDrop * 10m );
 				}
 				
 			}

@@ -82,12 +82,12 @@ public class CPlayer : CUnit
 	
 	public override void SetDamage( CDamageData damageData )
 	{
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 			return;
 		
 		base.SetDamage( damageData );
 		
-		if( hp <= new decimal(0) ) 
+		if( hp <= 0m ) 
 		{
 			CSoundManager.instance.Create( enumSound.diePlayer, transform.position, 0.5f);
 		}

@@ -63,12 +63,12 @@ public class CTower : MonoBehaviour
 	
 	protected virtual void SetDamage( CDamageData damageData )
 	{
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 			return;
 		
 		hp -= damageData.damage;
 		
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 		{
 			Destroy( gameObject );
 			CEffectManager.instance.CreateEffect( enumEffect.destroyBuilding, transform.position, new Vector3( 4f,4f,4f ), 1.5f );
@@ -81,7 +81,7 @@ public class CTower : MonoBehaviour
 	protected void SetDamageByBullet( CDamageData damageData )
 	{
 		decimal full = damageData.damage;
-		damageData.damage = full / new decimal(2);
+		damageData.damage = full / 2m;
 		SetDamage( damageData );
 		damageData.damage = full;
 	}
@@ -89,15 +89,15 @@ public class CTower : MonoBehaviour
 	// hp by the monster level; a monster tower hits harder with it, a player tower with the bow tower upgrade
 	protected void Recalc()
 	{
-		decimal newMaxHp = new decimal(80) + new decimal(80) * ( new decimal(20) * CCommon.curStageData.monsterLevel );
+		decimal newMaxHp = 80m + 80m * ( 20m * CCommon.curStageData.monsterLevel );
 		
 		// a player tower hits as the bow tower upgrade shows it (CGameUI.UpdateUI)
 		if( direction > 0f )
-			damage = new decimal(5) + new decimal(5) * ( (decimal)CCommon.upgrade[(int)enumUpgrade.bowTower].level * new decimal(10) );
+			damage = 5m + 5m * ( (decimal)CCommon.upgrade[(int)enumUpgrade.bowTower].level * 10m );
 		else
-			damage = new decimal(10) + new decimal(5) * CCommon.curStageData.monsterLevel;
+			damage = 10m + 5m * CCommon.curStageData.monsterLevel;
 		
-		if( maxHp > new decimal(0) )
+		if( maxHp > 0m )
 			hp *= newMaxHp / maxHp;
 		maxHp = newMaxHp;
 	}

@@ -35,9 +35,9 @@ public class CUnit : MonoBehaviour
 		if( ourTag == "Monster" )
 		{
 			decimal m = (decimal)multi;
-			damage = ( new decimal(4) + new decimal(2) * level ) * m;
+			damage = ( 4m + 2m * level ) * m;
 			defense = level;
-			hp = ( new decimal(30) + new decimal(20) * level ) * m;
+			hp = ( 30m + 20m * level ) * m;
 			maxHp = hp;
 		}
 		
@@ -46,7 +46,7 @@ public class CUnit : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 			return;
 		
 		float dt = Time.smoothDeltaTime;
@@ -69,7 +69,7 @@ public class CUnit : MonoBehaviour
 				
 				decimal dmg = damage;
 				if( curseTime > 0f )
-					dmg /= new decimal(2);
+					dmg /= 2m;
 				
 				if( healer )
 					Heal( dmg );
@@ -148,7 +148,7 @@ public class CUnit : MonoBehaviour
 		{
 			CUnit unit = list[i].GetComponent<CUnit>();
 			
-			if( unit == null || unit.hp <= new decimal(0) || unit.hp >= unit.maxHp || Mathf.Abs( unit.position.x - position.x ) > 3f )
+			if( unit == null || unit.hp <= 0m || unit.hp >= unit.maxHp || Mathf.Abs( unit.position.x - position.x ) > 3f )
 				continue;
 			
 			if( weakest == null || unit.hp/unit.maxHp < weakest.hp/weakest.maxHp )
@@ -205,24 +205,24 @@ public class CUnit : MonoBehaviour
 	// defense and a level above the attacker's cut the damage; dies at 0 hp
 	public virtual void SetDamage( CDamageData dd )
 	{
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 			return;
 		
-		decimal reduce = new decimal(1);
-		if( dd.level > new decimal(0) )
-			reduce -= new decimal(6) * level / ( dd.level * new decimal(10) );
-		if( reduce < new decimal(1)/new decimal(10) )
-			reduce = new decimal(1)/new decimal(10);
+		decimal reduce = 1m;
+		if( dd.level > 0m )
+			reduce -= 6m * level / ( dd.level * 10m );
+		if( reduce < 0.1m )
+			reduce = 0.1m;
 		
-		decimal total = dd.damage * reduce * new decimal(100) / ( new decimal(100) + defense );
-		if( total < new decimal(1) )
-			total = new decimal(1);
+		decimal total = dd.damage * reduce * 100m / ( 100m + defense );
+		if( total < 1m )
+			total = 1m;
 		
 		hp -= total;
 		
-		if( hp <= new decimal(0) )
+		if( hp <= 0m )
 		{
-			hp = new decimal(0);
+			hp = 0m;
 			
 			if( ourTag == "Monster" )
 			{
