@@ -78,7 +78,7 @@ public class ResultUI : MonoBehaviour {
         }
 		
 		tipTxt.text = GetTipsText();
-        if( (int)CCommon.language == 0 ){
+        if( CCommon.language == enumLanguage.korean ){
             SetStringShareTip( "지금 공유하면 티켓을 \n하나 얻을 수 있습니다." );
         }
         else{

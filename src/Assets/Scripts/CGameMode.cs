@@ -10,7 +10,7 @@ public class CGameMode : CModeObject
 	Object[] unitObject = new Object[10];
 	
 	Object[] enemyGroup = null;
-	Object[] vamfireObj = new Object[3];
+	Object[] vampireObj = new Object[3];
 	Object[] witchObj = new Object[2];
 	Object treasureEnemyObj;
 	Object[] skillRes = new Object[4];
@@ -73,9 +73,9 @@ public class CGameMode : CModeObject
 		
 		skillIceFieldSnd = Resources.Load("Sound/sfxPrefab_skillIceField");
 		
-		vamfireObj[0] = Resources.Load("Prefabs/EnemyGroup/VampireClan/Vampire");
-		vamfireObj[1] = Resources.Load("Prefabs/EnemyGroup/VampireClan/Vampire_Captain");
-		vamfireObj[2] = Resources.Load("Prefabs/EnemyGroup/VampireClan/Vampire_Hunter");
+		vampireObj[0] = Resources.Load("Prefabs/EnemyGroup/VampireClan/Vampire");
+		vampireObj[1] = Resources.Load("Prefabs/EnemyGroup/VampireClan/Vampire_Captain");
+		vampireObj[2] = Resources.Load("Prefabs/EnemyGroup/VampireClan/Vampire_Hunter");
 		
 		witchObj[0] = Resources.Load("Prefabs/EnemyGroup/VampireClan/B_Witch_Blue");
 		witchObj[1] = Resources.Load("Prefabs/EnemyGroup/VampireClan/B_Witch_Dark");
@@ -230,7 +230,7 @@ public class CGameMode : CModeObject
 		
 		Resources.UnloadUnusedAssets();
 		
-		CCommon.goldDrop = (4 * CCommon.curStage + 4) * (1.0m + (1.0m * CCommon.upgrade[2].level * 0.1m));
+		CCommon.goldDrop = (4 * CCommon.curStage + 4) * (1.0m + (1.0m * CCommon.upgrade[(int)enumUpgrade.goldGet].level * 0.1m));
 		
 		if (CCommon.difficulty == enumDifficulty.normal)
 		    CCommon.goldDrop *= 2;		
@@ -381,7 +381,7 @@ public class CGameMode : CModeObject
 		    if (CCommon.curStageData.monsterCreateDelay < 0) CCommon.curStageData.monsterCreateDelay = 0;
 			
 			CCommon.curStage ++;
-			CCommon.goldDrop = (4 * CCommon.curStage + 4) * (1.0m + (1.0m * CCommon.upgrade[2].level * 0.1m));
+			CCommon.goldDrop = (4 * CCommon.curStage + 4) * (1.0m + (1.0m * CCommon.upgrade[(int)enumUpgrade.goldGet].level * 0.1m));
 		
 			enemyGroup = Resources.LoadAll("Prefabs/EnemyGroup/" + CCommon.curStageData.monsterGroup);
 			Resources.UnloadUnusedAssets();
@@ -554,14 +554,14 @@ public class CGameMode : CModeObject
 		Time.timeScale = 1;
 		CCommon.frozenTimeForMonsterCreate = 0;
 		
-		gameUiObj = (GameObject)Instantiate(Resources.Load("UI/Prefabs/EftPrefab_NewWave"));
+		GameObject newWaveEft = (GameObject)Instantiate(Resources.Load("UI/Prefabs/EftPrefab_NewWave"));
 		GameObject panelObj = GameObject.Find("UI Root/Camera");
-		gameUiObj.transform.parent = panelObj.transform;
-		gameUiObj.transform.localPosition = Vector3.zero;
-		gameUiObj.transform.localScale = new Vector3(1, 1, 1);
-		gameUiObj.SendMessage("SetText", CCommon.curStage + 1);
+		newWaveEft.transform.parent = panelObj.transform;
+		newWaveEft.transform.localPosition = Vector3.zero;
+		newWaveEft.transform.localScale = new Vector3(1, 1, 1);
+		newWaveEft.SendMessage("SetText", CCommon.curStage + 1);
 		
-		Destroy(gameUiObj, 3);
+		Destroy(newWaveEft, 3);
 	}
 	
 	void DoEndWave()
@@ -690,14 +690,14 @@ public class CGameMode : CModeObject
 		InitAchievement();
 	}
 	
-	public void ClearWave()  // simple version
+	public void ClearWave()
 	{
 		if (doEndWaveTime > 0) return;
 		
 		doEndWaveTime = 2;
 	}
 	
-	public void GameOver() // simple version
+	public void GameOver()
 	{
 		if (doEndGameTime > 0) return;
 		
@@ -752,7 +752,7 @@ public class CGameMode : CModeObject
 		Vector3 spawnPos = new Vector3(enemySpawnPos.x, zPos, zPos - 3);
 		
 		if (CCommon.difficulty >= enumDifficulty.normal && UnityEngine.Random.value < 0.2f)
-			Instantiate(vamfireObj[UnityEngine.Random.Range(0, vamfireObj.Length)], spawnPos, Quaternion.identity);
+			Instantiate(vampireObj[UnityEngine.Random.Range(0, vampireObj.Length)], spawnPos, Quaternion.identity);
 		if (CCommon.difficulty >= enumDifficulty.hard && UnityEngine.Random.value < 0.2f)
 			Instantiate(witchObj[UnityEngine.Random.Range(0, witchObj.Length)], spawnPos, Quaternion.identity);
 		
@@ -804,7 +804,7 @@ public class CGameMode : CModeObject
 		
 		// double chance
 
-		if (UnityEngine.Random.value < (float)(CCommon.GetArtifactValue("doublechance") / 100.0f))
+		if (UnityEngine.Random.value < CCommon.GetArtifactValue("doublechance") / 100.0f)
 		{
 			// the first unit's shadow; the second one's follows below
 			GameObject firstShadow = (GameObject)Instantiate(this.shadowObj, new Vector3(spawnPos.x, spawnPos.y - 0.144f, spawnPos.z + 0.1f), Quaternion.identity);

@@ -292,7 +292,7 @@ public class CMiniMapUI : MonoBehaviour
 		}
 		else // 9/10
 		{
-			decimal gold = (4 * CCommon.curStage + 4) * (1.0m+CCommon.upgrade[2].level*0.1m);
+			decimal gold = (4 * CCommon.curStage + 4) * (1.0m+CCommon.upgrade[(int)enumUpgrade.goldGet].level*0.1m);
 
 			SetReward("gold",gold*60);
 			CCommon.curGold += gold*60;

@@ -315,19 +315,19 @@ public class CGameUI : MonoBehaviour
 
 			switch (i)
 			{
-			case 0:
+			case (int)enumUpgrade.foodGrow:
 				script.SetValueTxt((-0.1f * CCommon.upgrade[i].level).ToString("N1") + " Sec.");
 				break;
-			case 1:
+			case (int)enumUpgrade.foodMax:
 				script.SetValueTxt("+" + CCommon.upgrade[i].level);
 				break;
-			case 2:
+			case (int)enumUpgrade.goldGet:
 				script.SetValueTxt("+" + (10 * CCommon.upgrade[i].level ) + "%");
 				break;
-			case 3:
+			case (int)enumUpgrade.baseUp:
 				script.SetValueTxt((100 + 100 * (CCommon.upgrade[i].level * 10)).ToString());
 				break;
-			case 4:
+			case (int)enumUpgrade.bowTower:
 				script.SetValueTxt((5 + 5 * (CCommon.upgrade[i].level * 10)).ToString());
 				break;
 			default:
@@ -553,7 +553,7 @@ public class CGameUI : MonoBehaviour
 				artifactList[i].SetArtifactData(artifactIconSheet[item.iconIdx],
 												  CDataBase.getText(item.nameTextCode),
 												  CDataBase.getText(item.descTextCode),
-												  "+ " + 0d + " " + item.unit,
+												  "+ " + 0 + " " + item.unit,
 												  0,
 												  item.maxLevel,
 												  i,
@@ -769,9 +769,9 @@ public class CGameUI : MonoBehaviour
 	public void OnChestBtn()
 	{
 		// random reward
-		int Object = UnityEngine.Random.Range(0,10);
+		int rewardRoll = UnityEngine.Random.Range(0,10);
 
-		switch (Object)
+		switch (rewardRoll)
 		{
 		case 0:
 			SetReward("gem", CCommon.curStage / 10 + 1);
@@ -1062,14 +1062,14 @@ public class CGameUI : MonoBehaviour
 		CCommon.curGem -= artifactGemNeed;
 		CCommon.Save();
 
-		GameObject Object = Instantiate(eftGetArtifact) as GameObject;
-		Object.transform.parent			= GameObject.Find("UI Root/Camera").transform;
-		Object.transform.localPosition	= new Vector3(0, 0, 0);
-		Object.transform.localScale		= new Vector3(1, 1, 1);
+		GameObject eftObj = Instantiate(eftGetArtifact) as GameObject;
+		eftObj.transform.parent			= GameObject.Find("UI Root/Camera").transform;
+		eftObj.transform.localPosition	= new Vector3(0, 0, 0);
+		eftObj.transform.localScale		= new Vector3(1, 1, 1);
 
-		Destroy(Object, 2.1f);
+		Destroy(eftObj, 2.1f);
 
-		CEftGetArtifact script = Object.GetComponent<CEftGetArtifact>();
+		CEftGetArtifact script = eftObj.GetComponent<CEftGetArtifact>();
 		script.SetArtifactData(CDataBase.getText(data.nameTextCode), artifactIconSheet[data.iconIdx]);
 
 		UpdateArtifactList();
