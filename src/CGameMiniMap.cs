@@ -27,9 +27,9 @@ public class CGameMiniMap : MonoBehaviour {
 	public void Init () {
 		Vector3 pos1 = Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
 		Vector3 pos2 = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0));
-		Vector3 posHalf = Camera.main.ScreenToWorldPoint(new Vector3((int)(Screen.width/2), 0, 0));
+		Vector3 posHalf = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width/2, 0, 0));
 		
-		add = Mathf.Abs((float)(pos1.x - (-6f)));
+		add = Mathf.Abs(pos1.x - (-6f));
 		left = pos1.x;
 		totalWidth =  16 * CCommon.curStageData.stageSize + add * 2;
 	}

@@ -264,14 +264,14 @@ public class CTitleUI : MonoBehaviour {
 
     public void PopupDCCheck()
     {
-        string year = System.DateTime.Now.ToString("yyyyMMdd");
-        int time = System.Convert.ToInt32(year);
+        string todayText = System.DateTime.Now.ToString("yyyyMMdd");
+        int today = System.Convert.ToInt32(todayText);
                 
         int select = Random.Range(0,3);
 
-        if(time != CCommon.popupDC[select])
+        if(today != CCommon.popupDC[select])
         {
-            CCommon.popupDC[select] = time;
+            CCommon.popupDC[select] = today;
             CCommon.Save();
             
             ActiveDcEventPopWnd(select);

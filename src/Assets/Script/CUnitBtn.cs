@@ -66,7 +66,7 @@ public class CUnitBtn : MonoBehaviour {
 	{
 		decimal discount;
 		
-		discount = (decimal)1 - (decimal)CCommon.GetArtifactValue("price") / (decimal)100;
+		discount = 1m - (decimal)CCommon.GetArtifactValue("price") / 100m;
 		price *= discount;
         
         
@@ -188,7 +188,7 @@ public class CUnitBtn : MonoBehaviour {
 			return;
 		}
 		CCommon.unitList[unitIndex].coolTimeMax = 1.5f;
-		CCommon.unitList[unitIndex].coolTimeMax  -= (float)CCommon.GetArtifactValue("cooltime");
+		CCommon.unitList[unitIndex].coolTimeMax  -= CCommon.GetArtifactValue("cooltime");
 		CCommon.unitList[unitIndex].coolTime = CCommon.unitList[unitIndex].coolTimeMax;
 		CGameMode.instance.CreatePlayer( unitIndex );
 				

@@ -17,15 +17,15 @@ public class CWarning : MonoBehaviour {
 
 		SetWarningTxt( txt );
 
-		int check1 = PlayerPrefs.GetInt("isViewIntro", 0);
-		if(check1 == 1)
+		int savedViewIntro = PlayerPrefs.GetInt("isViewIntro", 0);
+		if(savedViewIntro == 1)
 		{
 			CCommon.isViewIntro = 1;
 		}else{
 			CCommon.isViewIntro = 0;
 		}
         
-        Debug.Log("isViewIntro : " + check1);
+        Debug.Log("isViewIntro : " + savedViewIntro);
 	}
 
 	void Update ()

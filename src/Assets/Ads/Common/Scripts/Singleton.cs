@@ -18,7 +18,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 		}
 		set
 		{
-			_mInstance = (T)value;
+			_mInstance = value;
 		}
 	}
 
